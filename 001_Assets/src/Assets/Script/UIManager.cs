@@ -119,7 +119,7 @@ public class UIManager : MonoBehaviour {
 			} else{
 				over01_texture.texture = SelectTextut (25);
 				over02_texture.texture = SelectTextut (score - 10);
-				over02_texture.texture = SelectTextut (score % 10);
+				over03_texture.texture = SelectTextut (score % 10);
 			}
 
 			isGame = true;

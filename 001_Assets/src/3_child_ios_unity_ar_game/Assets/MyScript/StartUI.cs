@@ -405,19 +405,19 @@ public class StartUI : MonoBehaviour {
 		
 		//画输入左下角
 		switch(LanguageManager.m_Nowlanguage){
-		case LanguageManager.Language_Type.en:
+		case LanguageManager.Language_Type.english:
 			GUI.DrawTexture(CN_rect, EN);
 			break;
-		case LanguageManager.Language_Type.cn:
+		case LanguageManager.Language_Type.chinese:
 			GUI.DrawTexture(CN_rect, CN);
 			break;
-		case LanguageManager.Language_Type.kor:
+		case LanguageManager.Language_Type.korean:
 			GUI.DrawTexture(CN_rect, KOR);
 			break;
-		case LanguageManager.Language_Type.jp:
+		case LanguageManager.Language_Type.japanese:
 			GUI.DrawTexture(CN_rect, JP);
 			break;
-		case LanguageManager.Language_Type.fra:
+		case LanguageManager.Language_Type.preparation1:
 			GUI.DrawTexture(CN_rect, FRA);
 			break;
 		}

@@ -201,7 +201,7 @@ namespace ALSARIX.DAL
             }
             int length = builder.ToString().LastIndexOf(",");
             builder.Remove(length, 1);
-            builder.Append(" where ");
+            builder.Append(" where ID=" + model.ID + " ");
             int num2 = DbHelperSqlite.ExecuteSql(builder.ToString());
             if (num2 > 0)
             {
@@ -214,7 +214,6 @@ namespace ALSARIX.DAL
         {
             StringBuilder builder = new StringBuilder();
             builder.Append("delete from Language ");
-            builder.Append(" where ");
             int num = DbHelperSqlite.ExecuteSql(builder.ToString());
             if (num > 0)
             {
@@ -321,7 +320,7 @@ namespace ALSARIX.DAL
             {
                 builder.Append(" where " + strWhere);
             }
-            object single = DbHelperSQL.GetSingle(builder.ToString());
+            object single = DbHelperSqlite.GetSingle(builder.ToString());
             if (single == null)
             {
                 return 0;
@@ -340,7 +339,7 @@ namespace ALSARIX.DAL
             }
             else
             {
-                builder.Append("order by T. desc");
+                builder.Append("order by T.ID desc");
             }
             builder.Append(")AS Row, T.*  from Language T ");
             if (!string.IsNullOrEmpty(strWhere.Trim()))

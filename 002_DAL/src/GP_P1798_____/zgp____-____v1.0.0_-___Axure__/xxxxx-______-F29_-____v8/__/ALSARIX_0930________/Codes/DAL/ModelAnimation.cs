@@ -232,7 +232,7 @@ namespace ALSARIX.DAL
             {
                 builder.Append(" where " + strWhere);
             }
-            object single = DbHelperSQL.GetSingle(builder.ToString());
+            object single = DbHelperSqlite.GetSingle(builder.ToString());
             if (single == null)
             {
                 return 0;

@@ -1,0 +1,7 @@
+/// <summary>
+/// 语音识别结果处理
+/// </summary>
+public interface HandelVoiceInterface
+{
+    void StartHandel(string message);
+}
