@@ -49,7 +49,7 @@ public static partial class Example
         switch (a[0])
         {
             case "tap": Host.Tap(F(a[1]), F(a[2])); break;
-            case "tapon": Vector3 s = Camera.main.WorldToScreenPoint(Named(a[1]).transform.position); Host.Tap(s.x, Screen.height - s.y); break;
+            case "tapon": Vector3 s = UnityEngine.Camera.main.WorldToScreenPoint(Named(a[1]).transform.position); Host.Tap(s.x, Screen.height - s.y); break;
             case "hold": Host.Hold(F(a[1]), F(a[2]), int.Parse(a[3])); break;
             case "swipe": Host.Swipe(F(a[1]), F(a[2])); break;
             case "key": Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); break;

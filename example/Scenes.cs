@@ -29,7 +29,7 @@ public static partial class Example
 
     static void UIScene()
     {
-        Camera("Main Camera", new Vector3(0, 0, -10));
+        CameraObject("Main Camera", new Vector3(0, 0, -10));
         var ui = new GameObject("UI").AddComponent<StartUI>();
         ui.background = new GameObject("background").transform;
         ui.sunshine = new GameObject("sunshine").transform;
@@ -57,7 +57,7 @@ public static partial class Example
 
     static void ARScene()
     {
-        GameObject cam = Camera("ARCamera", Vector3.zero);
+        GameObject cam = CameraObject("ARCamera", Vector3.zero);
         cam.AddComponent<AudioSource>();
         cam.AddComponent<MainControlManager>();
         cam.AddComponent<GUIManarge>();
@@ -87,7 +87,7 @@ public static partial class Example
         return target;
     }
 
-    static GameObject Camera(string name, Vector3 position)
+    static GameObject CameraObject(string name, Vector3 position)
     {
         var go = new GameObject(name) { tag = "MainCamera" };
         go.transform.position = position;

@@ -149,7 +149,7 @@ namespace UnityEngine
                 object r = m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
                 if (r is IEnumerator) ((MonoBehaviour)c).StartCoroutine((IEnumerator)r);
             }
-            catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + c.GetType().Name + "." + name + e.InnerException.StackTrace); }
+            catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + c.GetType().Name + "." + name + " " + e.InnerException.StackTrace.Split('\n')[0].Trim()); }
         }
 
         static IEnumerable<MonoBehaviour> Live()

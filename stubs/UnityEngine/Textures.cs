@@ -141,31 +141,28 @@ namespace UnityEngine
         // Replaces size and pixels with the image's; a PNG keeps its alpha (ARGB32), a JPG becomes RGB24.
         public bool LoadImage(byte[] data)
         {
-            Bitmap src;
-            try { src = new Bitmap(new MemoryStream(data)); }
-            catch (Exception) { return false; }
-            using (src)
-            using (var bmp = new Bitmap(src.Width, src.Height, PixelFormat.Format32bppArgb))
+            int w, h;
+            int[] argb;
+            try
             {
-                using (Graphics g = Graphics.FromImage(bmp))
+                using (var bmp = new Bitmap(new MemoryStream(data)))
                 {
-                    g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
-                    g.DrawImage(src, 0, 0, src.Width, src.Height);
+                    w = bmp.Width; h = bmp.Height;
+                    argb = new int[w * h];
+                    BitmapData d = bmp.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+                    for (int y = 0; y < h; y++) Marshal.Copy(d.Scan0 + y * d.Stride, argb, y * w, w);
+                    bmp.UnlockBits(d);
+                    format = bmp.RawFormat.Equals(ImageFormat.Jpeg) ? TextureFormat.RGB24 : TextureFormat.ARGB32;
                 }
-                format = src.RawFormat.Equals(ImageFormat.Jpeg) ? TextureFormat.RGB24 : TextureFormat.ARGB32;
-                int w = bmp.Width, h = bmp.Height;
-                var argb = new int[w * h];
-                BitmapData d = bmp.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
-                for (int y = 0; y < h; y++) Marshal.Copy(d.Scan0 + y * d.Stride, argb, y * w, w);
-                bmp.UnlockBits(d);
-                Resize(w, h);
-                for (int y = 0; y < h; y++)
-                    for (int x = 0; x < w; x++)
-                    {
-                        int p = argb[(h - 1 - y) * w + x];
-                        pixels[y * w + x] = Store(new Color((p >> 16 & 255) / 255f, (p >> 8 & 255) / 255f, (p & 255) / 255f, (p >> 24 & 255) / 255f));
-                    }
             }
+            catch (Exception) { return false; }
+            Resize(w, h);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    int p = argb[(h - 1 - y) * w + x];
+                    pixels[y * w + x] = Store(new Color((p >> 16 & 255) / 255f, (p >> 8 & 255) / 255f, (p & 255) / 255f, (p >> 24 & 255) / 255f));
+                }
             return true;
         }
     }
