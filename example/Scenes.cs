@@ -175,7 +175,7 @@ public static partial class Example
     public static GameObject Model(string name, Transform parent, string texture, params string[] clips)
     {
         GameObject go = Obj(name, parent, typeof(Renderer), typeof(BoxCollider));
-        var mat = new Material();
+        var mat = new Material { name = name };
         mat.SetTexture("_MainTex", new Texture2D(4, 4) { name = texture });
         go.GetComponent<Renderer>().materials = new[] { mat };
         if (clips.Length > 0)

@@ -43,6 +43,7 @@ namespace UnityEngine
 
         public static void Record(string line)
         {
+            if (assetMode) return;
             if (line == lastEvent && Events.Count > 0) { Events[Events.Count - 1] = line + " (x" + ++repeats + ")"; return; }
             lastEvent = line; repeats = 1;
             Events.Add(line);

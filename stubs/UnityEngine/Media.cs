@@ -229,7 +229,12 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
+        Sprite spriteValue;
+        public Sprite sprite
+        {
+            get { return spriteValue; }
+            set { spriteValue = value; Host.Record("sprite " + gameObject.name + ": " + (value ? value.name : "none")); }
+        }
     }
 
     // Textures are kept by property name; mainTexture is "_MainTex".

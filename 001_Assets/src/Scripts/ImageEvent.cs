@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using Vuforia;
 
@@ -56,8 +57,16 @@ public class ImageEvent : MonoBehaviour, ITrackableEventHandler
     /// </summary>
     public void ChangeModelSize(Vector2 size)
     {
-        float scale = size.x / m_main.getImageTargetSize().x;
+        StartCoroutine(ScaleModels(size.x / m_main.getImageTargetSize().x));
+    }
+
+    /// <summary>
+    /// 0.5秒内缩放到原始大小的scale倍，完成后才能再次改变
+    /// </summary>
+    IEnumerator ScaleModels(float scale)
+    {
         Dictionary<GameObject, Vector3> scales = new Dictionary<GameObject, Vector3>();
+        Dictionary<GameObject, Vector3> starts = new Dictionary<GameObject, Vector3>();
         foreach (GameObject obj in m_main.function_Model.GetAllGameObject())
         {
             Vector3 original;
@@ -66,9 +75,21 @@ public class ImageEvent : MonoBehaviour, ITrackableEventHandler
                 original = obj.transform.localScale;
             }
             scales[obj] = original;
-            obj.transform.localScale = original * scale;
+            starts[obj] = obj.transform.localScale;
         }
         m_scales = scales;
+        for (float t = 0; t < 1f; )
+        {
+            t = Mathf.Min(1f, t + Time.unscaledDeltaTime / 0.5f);
+            foreach (GameObject obj in starts.Keys)
+            {
+                if (obj)
+                {
+                    obj.transform.localScale = Vector3.Lerp(starts[obj], scales[obj] * scale, t);
+                }
+            }
+            yield return null;
+        }
         m_main.CanChange();
     }
 }
