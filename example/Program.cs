@@ -9,7 +9,7 @@ public static partial class Example
 {
     const string Actions = "tap X Y | tapon NAME | hold X Y FRAMES | swipe DX DY | key NAME | tilt X Y Z | orient NAME | net on|off"
         + " | found PAGE | inview PAGE COLOUR|FILE.png | lost PAGE | press | speak WORDS | collide A B Enter|Stay|Exit"
-        + " | trigger A B Enter|Stay|Exit | run FRAMES | wait SECONDS | scene NAME";
+        + " | trigger A B Enter|Stay|Exit | send NAME METHOD [ARG] | show NAME | run FRAMES | wait SECONDS | scene NAME";
 
     public static int Main(string[] args)
     {
@@ -63,6 +63,8 @@ public static partial class Example
             case "speak": NativeApp.Shell.Speak(string.Join(" ", a.Skip(1))); Host.RunFrames(1); break;
             case "collide": Host.Collide(Named(a[1]), Named(a[2]), a[3]); Host.RunFrames(1); break;
             case "trigger": Host.Trigger(Named(a[1]), Named(a[2]), a[3]); Host.RunFrames(1); break;
+            case "send": Named(a[1]).SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null); Host.RunFrames(1); break;
+            case "show": Show(Named(a[1]).transform, Console.Out); break;
             case "run": Host.RunFrames(int.Parse(a[1])); break;
             case "wait": Host.RunSeconds(F(a[1])); break;
             case "scene": Host.LoadScene(a[1]); Host.RunFrames(1); break;
@@ -77,6 +79,13 @@ public static partial class Example
         GameObject go = GameObject.Find(name) ?? Host.AllObjects.FirstOrDefault(g => g.name == name);
         if (go == null) throw new ArgumentException("no object " + name);
         return go;
+    }
+
+    // An object and its children: shown or hidden, where, turned and how large.
+    static void Show(Transform t, TextWriter o, string indent = "  ")
+    {
+        o.WriteLine(indent + t.name + (t.gameObject.activeSelf ? "" : " (hidden)") + " at " + t.localPosition + " turned " + t.localEulerAngles + " size " + t.localScale);
+        foreach (Transform child in t) Show(child, o, indent + "  ");
     }
 
     static string lastLabels = "";

@@ -157,11 +157,6 @@ public static partial class Example
         return frame;
     }
 
-    static void Game03()
-    {
-        new GameObject("03Game").AddComponent<UI>();
-    }
-
     // Builders for the scenes and the model prefabs.
     public static GameObject Obj(string name, Transform parent, params Type[] components)
     {

@@ -327,6 +327,7 @@ namespace UnityEngine
     // Assets under the Resources folders beside the assemblies, and prefabs that the host registered.
     public static class Resources
     {
+        static string[] files, names;
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
@@ -336,10 +337,14 @@ namespace UnityEngine
                 GameObject prefab = Host.Prefab(path);
                 if (prefab) return prefab;
             }
-            string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
-            string file = path == "" || !Directory.Exists(dir) ? null : Directory.GetFiles(dir, path + ".*", SearchOption.TopDirectoryOnly)
-                .Concat(Directory.GetFiles(dir, "*", SearchOption.AllDirectories).Where(f => f.Substring(dir.Length + 1).Replace('\\', '/').StartsWith(path + ".")))
-                .FirstOrDefault();
+            if (files == null)
+            {
+                string dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
+                files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories) : new string[0];
+                names = files.Select(f => f.Substring(dir.Length + 1).Replace('\\', '/')).ToArray();
+            }
+            int i = path == "" ? -1 : Array.FindIndex(names, n => n.StartsWith(path + ".") && n.IndexOf('.', path.Length + 1) < 0);
+            string file = i < 0 ? null : files[i];
             if (file == null) return null;
             string key = file + "|" + type.Name;
             Object asset;
