@@ -8,6 +8,7 @@ public abstract class WaterTileRecorder : MonoBehaviour
 
     public void WaterTileBeingRendered(Transform tr, Camera currentCam)
     {
+        if (tr == lastTile && currentCam == lastCamera) return;   // recorded when the tile or camera changes
         lastTile = tr;
         lastCamera = currentCam;
         Host.Record("water " + GetType().Name + ": tile " + (tr ? tr.name : "none") + " camera " + (currentCam ? currentCam.name : "none"));

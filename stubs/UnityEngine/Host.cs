@@ -98,6 +98,8 @@ namespace UnityEngine
         // Awake and OnEnable, once the object is active; deferred while a scene is being built, as scene files are read first.
         internal static void Awaken(Component c)
         {
+            Animation an = c as Animation;
+            if (an != null && an.playAutomatically && !building && !c.gameObject.isAsset && c.gameObject.activeInHierarchy) an.Play();
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb == null || c.gameObject.isAsset || !c.gameObject.activeInHierarchy) return;
             if (building) { if (!deferred.Contains(c)) deferred.Add(c); return; }
@@ -158,7 +160,8 @@ namespace UnityEngine
             return objects.ToArray().Where(g => g && g.activeInHierarchy)
                 .SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).Where(m => m && m.awoken);
         }
-        static void CallAll(string name) { foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb && mb.gameObject.activeInHierarchy) Call(mb, name); }
+        // Only scripts whose Start has run: one activated during this frame's updates starts next frame, as in Unity.
+        static void CallAll(string name) { foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.started && mb && mb.gameObject.activeInHierarchy) Call(mb, name); }
 
         public static void RunFrames(int count) { for (int i = 0; i < count; i++) Frame(); }
         public static void RunSeconds(float seconds) { RunFrames(Mathf.CeilToInt(seconds / FrameStep)); }

@@ -64,6 +64,8 @@ namespace UnityEngine
         WrapMode mode;
 
         public AnimationClip clip { get; set; }
+        // Plays the default clip whenever the object becomes active (Unity's default is on; here the host turns it on where a model idles on its own).
+        public bool playAutomatically { get; set; }
 
         Set S
         {
@@ -115,9 +117,11 @@ namespace UnityEngine
             Pump();
             S.queue.Clear();
             AnimationState st = Get(name);
+            // A cross-fade to the one clip already playing changes nothing (and records nothing).
+            bool same = how == "CrossFade" && st.on && S.states.Count(x => x.on) == 1;
             foreach (AnimationState x in S.states) if (x != st) x.Halt();
             if (!st.on) st.Begin(Time.time);
-            Rec.Do("animation", this, how + " " + name);
+            if (!same) Rec.Do("animation", this, how + " " + name);
             return true;
         }
 
@@ -147,8 +151,9 @@ namespace UnityEngine
         public void Stop(string name)
         {
             Pump();
-            Get(name).Halt();
-            Rec.Do("animation", this, "Stop " + name);
+            AnimationState st = Get(name);
+            if (st.on) Rec.Do("animation", this, "Stop " + name);   // stopping a clip that isn't playing does nothing
+            st.Halt();
         }
 
         public bool IsPlaying(string name) { Pump(); return Get(name).on; }
@@ -214,9 +219,10 @@ namespace UnityEngine
             f(this);
             if (withChildren) foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>()) if (p != this) f(p);
         }
-        public void Play(bool withChildren = true) { Each(withChildren, p => { p.playing = true; p.paused = false; Rec.Do("particles", p, "play"); }); }
+        // Play on a playing system and Pause on a paused one change nothing (and record nothing).
+        public void Play(bool withChildren = true) { Each(withChildren, p => { if (!p.playing) Rec.Do("particles", p, "play"); p.playing = true; p.paused = false; }); }
         public void Stop(bool withChildren = true) { Each(withChildren, p => { p.playing = p.paused = false; Rec.Do("particles", p, "stop"); }); }
-        public void Pause(bool withChildren = true) { Each(withChildren, p => { if (p.playing) p.paused = true; p.playing = false; Rec.Do("particles", p, "pause"); }); }
+        public void Pause(bool withChildren = true) { Each(withChildren, p => { if (!p.paused) Rec.Do("particles", p, "pause"); if (p.playing) p.paused = true; p.playing = false; }); }
         // Fast-forwards (nothing to draw here) and leaves the system paused.
         public void Simulate(float t, bool withChildren = true, bool restart = true) { Each(withChildren, p => { p.playing = false; p.paused = true; }); }
     }

@@ -118,7 +118,7 @@ public class UIManager : MonoBehaviour {
 				over03_texture.texture = null;
 			} else{
 				over01_texture.texture = SelectTextut (25);
-				over02_texture.texture = SelectTextut (score - 10);
+				over02_texture.texture = SelectTextut (score / 10);
 				over03_texture.texture = SelectTextut (score % 10);
 			}
 
@@ -160,6 +160,7 @@ public class UIManager : MonoBehaviour {
         score03_texture.texture = null;
         over01_texture.texture = null;
         over02_texture.texture = null;
+        over03_texture.texture = null;
     }
 
     void OnGUI()
