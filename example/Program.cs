@@ -88,14 +88,21 @@ public static partial class Example
         foreach (Transform child in t) Show(child, o, indent + "  ");
     }
 
-    static string lastLabels = "";
+    static string lastLabels = "", lastImages = "";
 
-    // Prints what happened since the last print: log lines, dialogs, sounds, animations, textures, scenes; then the labels on screen.
+    // Prints what happened since the last print: log lines, dialogs, sounds, animations, textures, scenes; then what is on screen.
     public static void Print(TextWriter o)
     {
         foreach (string e in Host.TakeEvents()) o.WriteLine("  " + e);
-        string labels = string.Join(" | ", Host.Drawn.Where(d => d.StartsWith("label ")).Select(d => d.Substring(6)).Distinct());
+        string labels = Drawn("label "), images = Drawn("texture ");
         if (labels != lastLabels) o.WriteLine("  on screen: " + labels);
+        if (images != lastImages) o.WriteLine("  images on screen: " + images);
         lastLabels = labels;
+        lastImages = images;
+    }
+
+    static string Drawn(string kind)
+    {
+        return string.Join(" | ", Host.Drawn.Where(d => d.StartsWith(kind)).Select(d => d.Substring(kind.Length)).Distinct());
     }
 }

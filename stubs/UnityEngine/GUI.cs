@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
     public class GUIStyleState
     {
         public Texture2D background;
@@ -18,7 +16,6 @@ namespace UnityEngine
         public int fontSize;
         public bool wordWrap;
         public Font font;
-        public TextAnchor alignment;
         public GUIStyleState normal = new GUIStyleState();
         public static implicit operator GUIStyle(string name) { return GUI.skin.GetStyle(name); }
     }

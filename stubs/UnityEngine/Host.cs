@@ -35,7 +35,7 @@ namespace UnityEngine
 
         // input of the current frame
         internal static Vector3 mousePosition, acceleration = new Vector3(0, 0, -1);
-        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         internal static Touch[] touches = new Touch[0];
         internal static DeviceOrientation orientation = DeviceOrientation.Portrait;
         internal static Vector2 guiPoint;
@@ -58,7 +58,7 @@ namespace UnityEngine
             CameraFrame = null; ScreenWidth = 640; ScreenHeight = 1136; QuitRequested = false;
             Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Time.Reset(); Random.InitState(1);
-            held.Clear(); down.Clear(); up.Clear(); touches = new Touch[0];
+            held.Clear(); down.Clear(); touches = new Touch[0];
             acceleration = new Vector3(0, 0, -1); orientation = DeviceOrientation.Portrait;
             Application.loadedLevelName = null;
         }
@@ -183,7 +183,7 @@ namespace UnityEngine
             foreach (Object o in pendingDestroy.ToArray()) o.DestroyNow();
             pendingDestroy.Clear();
             inFrame = false;
-            down.Clear(); up.Clear(); guiDown = false;
+            down.Clear(); guiDown = false;
             if (pendingLevel != null) { string l = pendingLevel; pendingLevel = null; LoadScene(l); }
         }
 
@@ -223,7 +223,7 @@ namespace UnityEngine
                 touches = new[] { new Touch { position = mousePosition, phase = i == 0 ? TouchPhase.Began : TouchPhase.Stationary } };
                 Frame();
             }
-            held.Remove(KeyCode.Mouse0); guiHeld = false; up.Add(KeyCode.Mouse0);
+            held.Remove(KeyCode.Mouse0); guiHeld = false;
             touches = new Touch[0];
         }
         public static void Swipe(float dx, float dy)
@@ -232,7 +232,7 @@ namespace UnityEngine
             Frame();
             touches = new Touch[0];
         }
-        public static void Key(KeyCode key) { held.Add(key); down.Add(key); Frame(); held.Remove(key); up.Add(key); }
+        public static void Key(KeyCode key) { held.Add(key); down.Add(key); Frame(); held.Remove(key); }
         public static void Tilt(Vector3 a) { acceleration = a; }
         public static void Orient(DeviceOrientation o) { orientation = o; }
 
@@ -258,21 +258,19 @@ namespace UnityEngine
     public static class Time
     {
         public static float time, deltaTime, timeScale = 1f, realtimeSinceStartup, unscaledDeltaTime;
-        public static int frameCount;
         public static float fixedDeltaTime { get { return deltaTime; } }
         internal static void Advance()
         {
             unscaledDeltaTime = Host.FrameStep;
             deltaTime = Host.FrameStep * timeScale;
-            time += deltaTime; realtimeSinceStartup += Host.FrameStep; frameCount++;
+            time += deltaTime; realtimeSinceStartup += Host.FrameStep;
         }
-        internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = realtimeSinceStartup = 0; timeScale = 1; }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Host.Record("log: " + message); }
-        public static void LogWarning(object message) { Host.Record("warning: " + message); }
         public static void LogError(object message) { Host.ErrorCount++; Host.Record("error: " + message); }
     }
 
@@ -295,9 +293,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return Host.mousePosition; } }
         public static bool GetKey(KeyCode k) { return Host.held.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return Host.down.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return Host.up.Contains(k); }
-        public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
-        public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
         public static int touchCount { get { return Host.touches.Length; } }
         public static Touch GetTouch(int i) { return Host.touches[i]; }
         public static Vector3 acceleration { get { return Host.acceleration; } }

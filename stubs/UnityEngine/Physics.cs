@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float fieldOfView = 60f;
         public RenderTexture targetTexture;
         public static Camera current;
         public static Camera main
@@ -48,12 +48,11 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool isKinematic, useGravity = true;
-        public float mass = 1f;
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
             float dt = Host.FrameStep;
-            velocity += mode == ForceMode.Force ? f * (dt / mass) : mode == ForceMode.Acceleration ? f * dt : mode == ForceMode.Impulse ? f / mass : f;
+            velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? f * dt : f;
         }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
         internal void Step(float dt)
@@ -86,7 +85,6 @@ namespace UnityEngine
         internal override Vector3 Center { get { return center; } }
         internal override Vector3 Size { get { return Vector3.one * radius * 2; } }
     }
-    public class MeshCollider : Collider { }
 
     public class CharacterController : Collider
     {
