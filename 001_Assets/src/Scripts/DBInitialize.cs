@@ -13,15 +13,7 @@ public static class DBInitialize {
         Maticsoft.DBUtility.DbHelperSqlite.connectionString = "Data Source=" + dbPath + ";Version=3;";
         if (isNew)
         {
-            try
-            {
-                Maticsoft.DBUtility.DbHelperSqlite.ExecuteSql(File.ReadAllText(Application.streamingAssetsPath + "/ALSARIX.sql"));
-            }
-            catch
-            {
-                File.Delete(dbPath);
-                throw;
-            }
+            Maticsoft.DBUtility.DbHelperSqlite.ExecuteSql(File.ReadAllText(Application.streamingAssetsPath + "/ALSARIX.sql"));
         }
     }
 
