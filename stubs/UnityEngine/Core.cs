@@ -36,8 +36,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -106,7 +104,8 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value = null) { Send(methodName, value, true); }
+        void Send(string methodName, object value, bool requireReceiver)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
@@ -117,16 +116,13 @@ namespace UnityEngine
                 received = true;
                 m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received && requireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void BroadcastMessage(string methodName, object parameter = null)
         {
-            foreach (GameObject go in Host.Tree(this).Where(g => g.activeInHierarchy).ToArray())
-                go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
+            foreach (GameObject go in Host.Tree(this).Where(g => g.activeInHierarchy).ToArray()) go.Send(methodName, parameter, false);
         }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         public static GameObject Find(string name)
         {
@@ -229,8 +225,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, parameter, options); }
+        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
+        public void BroadcastMessage(string methodName, object parameter = null) { gameObject.BroadcastMessage(methodName, parameter); }
         public override string ToString() { return gameObject.name + " (" + GetType().Name + ")"; }
     }
 

@@ -258,7 +258,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time, deltaTime, timeScale = 1f, realtimeSinceStartup, unscaledDeltaTime;
-        public static float fixedDeltaTime { get { return deltaTime; } }
         internal static void Advance()
         {
             unscaledDeltaTime = Host.FrameStep;
@@ -285,7 +284,6 @@ namespace UnityEngine
     {
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input

@@ -52,12 +52,6 @@ namespace UnityEngine
         public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1E-05f ? v / m : zero; }
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * Mathf.Clamp01(t); }
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 d = target - current;
-            float m = d.magnitude;
-            return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -304,7 +298,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Tan(float f) { return (float)Math.Tan(f); }
     }
 
@@ -345,7 +338,6 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
         public Vector3 origin { get { return o; } }
         public Vector3 direction { get { return d; } }
-        public Vector3 GetPoint(float distance) { return o + d * distance; }
     }
 
     public struct LayerMask
@@ -359,11 +351,9 @@ namespace UnityEngine
     // Deterministic: the same seed gives the same sequence on every run.
     public static class Random
     {
-        static int seedValue;
         static System.Random rng = new System.Random(0);
 
-        public static void InitState(int seed) { seedValue = seed; rng = new System.Random(seed); }
-        public static int seed { get { return seedValue; } set { InitState(value); } }
+        public static void InitState(int seed) { rng = new System.Random(seed); }
         public static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
         public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (max - min) * value; }

@@ -243,7 +243,7 @@ namespace UnityEngine
         }
     }
 
-    // Textures are kept by property name; mainTexture is "_MainTex".
+    // Textures are kept by property name, e.g. "_MainTex".
     public class Material : Object
     {
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
@@ -262,7 +262,6 @@ namespace UnityEngine
             get { return colorValue; }
             set { colorValue = value; Host.Record("color " + name + ": " + value); }
         }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
         public void SetTexture(string name, Texture texture)
         {

@@ -103,17 +103,14 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; private set; }
         public Transform transform { get { return gameObject.transform; } }
-        public Collider collider { get { return gameObject.GetComponent<Collider>(); } }
         public Collision(GameObject other) { gameObject = other; }
     }
 
     public struct RaycastHit
     {
-        public Vector3 point;
         public float distance;
         public Collider collider;
         public Transform transform { get { return collider ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider ? collider.GetComponent<Rigidbody>() : null; } }
     }
 
     public static class Physics
@@ -129,7 +126,7 @@ namespace UnityEngine
                 {
                     float d;
                     if (c.enabled && HitBox(ray, c, out d) && d <= maxDistance && d < hit.distance)
-                        hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                        hit = new RaycastHit { collider = c, distance = d };
                 }
             return hit.collider != null;
         }

@@ -61,11 +61,6 @@ namespace UnityEngine
             return pixels[y * width + x];
         }
 
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = Store(color);
-        }
-
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {

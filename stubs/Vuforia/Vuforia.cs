@@ -19,7 +19,6 @@ namespace Vuforia
         // The target's name in the data set (set by the host).
         public string TrackableName { get; set; }
 
-        public Status CurrentStatus { get { return mStatus; } }
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
