@@ -13,6 +13,7 @@ public static class Harness
 {
     public static string Start(string activatedPages = null)
     {
+        if (Directory.Exists(Host.PersistentDataPath) && Host.PersistentDataPath.Contains("car-test-")) Directory.Delete(Host.PersistentDataPath, true);
         Host.PersistentDataPath = Path.Combine(Path.GetTempPath(), "car-test-" + Guid.NewGuid().ToString("N"));
         Example.Start();
         if (activatedPages != null) NativeApp.Shell.SetActivationForTests(true, activatedPages);
