@@ -13,7 +13,7 @@ public static partial class Example
         c.m_source = root.GetComponent<AudioSource>();
         c.daijiClip = Clip("spire_daiji");
         c.tiaowuClip = Clip("spire_tiaowu");
-        c.ps = new[] { FxA("stars", root.transform), FxA("sparkle", root.transform) };
+        c.ps = new[] { Particles("stars", root.transform), Particles("sparkle", root.transform) };
         return root;
     }
 
@@ -39,11 +39,11 @@ public static partial class Example
         c.long1 = Model("long1", root.transform, "firedragon_tex", "daiji", "qifei");
         c.long1.GetComponent<Animation>()["qifei"].length = 3f;
         c.long2 = Model("long2", root.transform, "firedragon_tex", "feixiang", "penghuo");
-        c.penhuo = FxA("penhuo", c.long2.transform);
-        c.penbing = FxA("penbing", c.long2.transform);
+        c.penhuo = Particles("penhuo", c.long2.transform);
+        c.penbing = Particles("penbing", c.long2.transform);
         c.Emptyobj = Obj("Emptyobj", root.transform);
-        c.Huoyan = FxA("Huoyan", c.Emptyobj.transform);
-        c.bingdong = FxA("bingdong", c.Emptyobj.transform);
+        c.Huoyan = Particles("Huoyan", c.Emptyobj.transform);
+        c.bingdong = Particles("bingdong", c.Emptyobj.transform);
         c.m_source = root.GetComponent<AudioSource>();
         c.m_longDJ = Clip("long_daiji"); c.m_longQF = Clip("long_qifei"); c.m_longFX = Clip("long_feixiang");
         c.m_longPH = Clip("long_penhuo"); c.m_longPB = Clip("long_penbing");
@@ -79,7 +79,7 @@ public static partial class Example
         c.Emptyobj = Obj("Emptyobj", root.transform, typeof(AudioSource));
         c.souds = c.Emptyobj.GetComponent<AudioSource>();
         c.souds.clip = Clip("bianshen_xiaoguo");
-        c.ChangeEffect = FxA("ChangeEffect", c.Emptyobj.transform);
+        c.ChangeEffect = Particles("ChangeEffect", c.Emptyobj.transform);
         c.Gongzhusouds = root.GetComponent<AudioSource>();
         c.clip = new[] { "tingbuqing", "wohui", "nihao", "tiaowu", "haode", "budong", "bianshen" }.Select(Clip).ToArray();
         c.skin = Resources.Load<GUISkin>("UIImage/TooleGUISkin");
@@ -87,5 +87,4 @@ public static partial class Example
         return root;
     }
 
-    static ParticleSystem FxA(string name, Transform parent) { return Obj(name, parent, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); }
 }

@@ -53,7 +53,7 @@ public static partial class Example
         Lanqiu q = ball.AddComponent<Lanqiu>();
         q.gravity = 100; q.tanqi = 40; q.resetTime = 2; q.pengzhuang = bounce;
         q.tandi_clip = Clip("tandi"); q.huanhu_clip = Clip("huanhu"); q.shuawang_clip = Clip("shuawang"); q.tanlankuang_clip = Clip("tanlankuang");
-        q.particle = Obj("lizi", board.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        q.particle = Particles("lizi", board.transform);
         GameObject player = Part(Model("qiuyuan", root.transform, "qiuyuan", "tiao", "tou", "down"), 0.2f, 0, 0, 0.1f);
         Music m = player.AddComponent<Music>();
         m.mainMusic = player.AddComponent<AudioSource>();
@@ -77,7 +77,7 @@ public static partial class Example
         rainSound.loop = true;
         Hetang h = root.AddComponent<Hetang>();
         h.frog_clip = Clip("frog");
-        h.rain = Obj("rain", root.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        h.rain = Particles("rain", root.transform);
         return root;
     }
 

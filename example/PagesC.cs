@@ -20,7 +20,7 @@ public static partial class Example
         m.hudie.GetComponent<Animation>()["pj1"].length = 0.7f;
         m.hudie.GetComponent<Animation>()["qifei"].length = 0.7f;
         Obj("Bone051", m.hudie.transform);
-        m.sankai = Obj("sankai", r, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        m.sankai = Particles("sankai", r);
         m.TreeTopPoint = Obj("TreeTopPoint", r);
         m.TreeTopPoint.transform.localPosition = new Vector3(0.04f, 0.03f, 0);   // 50 s per unit: the flight takes 2.5 s
         m.HudiePoint = Obj("HudiePoint", r);
@@ -47,7 +47,7 @@ public static partial class Example
         GameObject scene = Obj("changjing", root.transform);
         var changjing = scene.AddComponent<Changjing>();
         changjing.plane = Obj("tiankong", root.transform, typeof(Renderer)).transform;
-        changjing.cloud = Obj("yun", scene.transform, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        changjing.cloud = Particles("yun", scene.transform);
         Obj("paodao001", Obj("paodao", scene.transform, typeof(Paodao)).transform, typeof(Renderer));
         return root;
     }
@@ -75,7 +75,7 @@ public static partial class Example
         face.transform001_008 = Obj("Bone001_008", face.transform001).transform;
         face.transform001_008.localRotation = Quaternion.Euler(90, 0, 0);   // the head (its -forward) looks up, at the sky
         Obj("huapan", face.transform001_008, typeof(Renderer), typeof(ToCamera));
-        dirt = Obj("dirt" + i, bed, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        dirt = Particles("dirt" + i, bed);
         dirt.transform.localPosition = f.transform.localPosition;
         return f.transform;
     }

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public static partial class Example
 {
-    static ParticleSystem FxD(string name, Transform parent) { return Obj(name, parent, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); }
     static GameObject PartD(string name, Transform parent, float x, float z, float scale, params System.Type[] components)
     {
         GameObject go = Obj(name, parent, components);
@@ -26,14 +25,14 @@ public static partial class Example
         fashi.AddComponent<AudioSource>();
         var c = fashi.AddComponent<Change>();
         c.parentPos = r; c.layer = 1 << 8; c.moveSpeed = 1;
-        c.shifa = FxD("shifa", fashi.transform);
+        c.shifa = Particles("shifa", fashi.transform);
         c.shifa1_clip = Clip("shifa1"); c.shifa2_clip = Clip("shifa2"); c.jizhong_clip = Clip("jizhong");
         c.banana_clip = Clip("banana"); c.apple_clip = Clip("apple"); c.orange_clip = Clip("orange");
         c.watermelon_clip = Clip("watermelon"); c.grapes_clip = Clip("grapes"); c.strawberry_clip = Clip("strawberry");
         GameObject spell = PartD("feixing", fashi.transform, 0, 0.5f, 0.2f, typeof(AudioSource), typeof(BoxCollider));
         spell.GetComponent<BoxCollider>().isTrigger = true;
         var f = spell.AddComponent<Feixing>();
-        f.jizhong = FxD("jizhong", r);
+        f.jizhong = Particles("jizhong", r);
         f.shifa2_clip = c.shifa2_clip;
         c.feixing = spell.transform;
         foreach (string n in new[] { "banana", "apple", "orange", "watermelon", "grapes", "strawberry" })
@@ -55,7 +54,7 @@ public static partial class Example
         GameObject root = Obj("Yueqi", null, typeof(AudioSource));
         var y = root.AddComponent<Yueqi>();
         y.layer = 1 << 9;
-        y.yinyue = FxD("yinyue", root.transform);
+        y.yinyue = Particles("yinyue", root.transform);
         for (int i = 0; i < 7; i++)
         {
             string n = YueqiNum.NumberToName(i);

@@ -58,7 +58,7 @@ public static partial class Example
             case "net": Host.Reachability = a[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "found": Found(a[1]); break;
             case "inview": InView(a[1], a[2]); break;
-            case "lost": Target(a[1]).GetComponent<Vuforia.TrackableBehaviour>().SetLost(); Host.RunFrames(1); break;
+            case "lost": Lost(a[1]); break;
             case "press": NativeApp.Shell.PressDialogButton(); Host.RunFrames(1); break;
             case "speak": NativeApp.Shell.Speak(string.Join(" ", a.Skip(1))); Host.RunFrames(1); break;
             case "collide": Host.Collide(Named(a[1]), Named(a[2]), a[3]); Host.RunFrames(1); break;

@@ -109,6 +109,13 @@ public static partial class Example
         Host.RunFrames(1);
     }
 
+    // The tracker loses the page.
+    public static void Lost(string page)
+    {
+        Target(page).GetComponent<Vuforia.TrackableBehaviour>().SetLost();
+        Host.RunFrames(1);
+    }
+
     // The page moves fully into view: the camera frame now shows it, coloured as the child coloured it.
     public static void InView(string page, string colouring)
     {
@@ -183,4 +190,6 @@ public static partial class Example
     }
 
     public static AudioClip Clip(string name) { return new AudioClip { name = name }; }
+
+    public static ParticleSystem Particles(string name, Transform parent) { return Obj(name, parent, typeof(ParticleSystem)).GetComponent<ParticleSystem>(); }
 }

@@ -13,8 +13,6 @@ public class PagesCTests
         Host.Tap(s.x, Screen.height - s.y);
     }
     static void Tap() { Host.Tap(320, 400); }
-    static void Found(string page) { Example.Target(page).GetComponent<Vuforia.TrackableBehaviour>().SetFound(); Host.RunFrames(1); }
-    static void Lost(string page) { Example.Target(page).GetComponent<Vuforia.TrackableBehaviour>().SetLost(); Host.RunFrames(1); }
     static int Count(string line) { return Host.Events.Count(e => e == line); }
 
     [Fact]
@@ -57,9 +55,9 @@ public class PagesCTests
         Host.RunSeconds(3);
         Host.Tap(320, 1100); Host.RunSeconds(1);
         Assert.Equal("hudiedaiji", m.ChangeState);
-        Lost("butterfly");
+        Example.Lost("butterfly");
         Assert.Equal("chan", m.ChangeState);
-        Found("butterfly");
+        Example.Found("butterfly");
         Assert.Equal("yong", m.ChangeState);
         Assert.Equal(0, Host.ErrorCount);
     }
@@ -104,9 +102,9 @@ public class PagesCTests
         Assert.False(Harness.Saw("qifei"));
         TapOn("feiji001_001");
         Host.RunSeconds(30);
-        Lost("Plane");
+        Example.Lost("Plane");
         Host.TakeEvents();
-        Found("Plane");
+        Example.Found("Plane");
         Assert.Equal(0f, Go("paodao").transform.localPosition.z, 3);
         Assert.Equal(0f, Go("changjing").transform.localPosition.y, 3);
         Assert.True(Harness.Saw("sound feiji001_001: one-shot qifeiyuyin"));
@@ -145,8 +143,8 @@ public class PagesCTests
         Tap(); Host.RunSeconds(1);
         Tap(); Host.RunSeconds(1);
         Assert.NotNull(Go("flower3"));
-        Lost("sunflower");
-        Found("sunflower");
+        Example.Lost("sunflower");
+        Example.Found("sunflower");
         Assert.Null(Go("flower1"));
         Assert.Equal(0, Host.ErrorCount);
     }
@@ -180,10 +178,10 @@ public class PagesCTests
         Tap(); Host.RunSeconds(5);
         Tap();
         Assert.True(poem.activeSelf);
-        Lost("yongmei");
+        Example.Lost("yongmei");
         Assert.False(poem.activeSelf);
         Assert.True(Harness.Saw("sound Yongmei: stop"));
-        Found("yongmei");
+        Example.Found("yongmei");
         Assert.True(poem.activeInHierarchy);
         Assert.Equal(0, Host.ErrorCount);
     }
@@ -226,8 +224,8 @@ public class PagesCTests
         Harness.Scan("aquarium");
         Transform shark = Go("Shark").transform;
         GameObject[] fishes = GameObject.FindGameObjectsWithTag("Tiddler");
-        Lost("aquarium");
-        Found("aquarium");
+        Example.Lost("aquarium");
+        Example.Found("aquarium");
         for (int i = 0; i < 500 && fishes.All(f => f.activeSelf); i++) Host.RunFrames(1);
         Assert.Equal(7, fishes.Count(f => f.activeSelf));
         for (int n = 0; n < 4; n++)
@@ -253,7 +251,7 @@ public class PagesCTests
         Host.RunFrames(1);
         Assert.Same(tile.transform, tile.reflection.lastTile);
         Assert.Same(tile.transform, tile.waterBase.lastTile);
-        Lost("aquarium");
+        Example.Lost("aquarium");
         tile.reflection.lastTile = null;
         Host.RunFrames(1);
         Assert.Null(tile.reflection.lastTile);
