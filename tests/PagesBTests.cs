@@ -104,6 +104,15 @@ public class PagesBTests
     }
 
     [Fact]
+    public void BasketballGameEndedGivesTheARButtonsBack()
+    {
+        StartBasketballGame();
+        Host.Tap(525, 900);
+        Host.Tap(570, 70);
+        Assert.Equal("UIScene", Application.loadedLevelName);
+    }
+
+    [Fact]
     public void BasketballOutsideAGameBouncesTwiceThenShoots()
     {
         Harness.Start("basketball");

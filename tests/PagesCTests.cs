@@ -238,6 +238,22 @@ public class PagesCTests
         Assert.Equal(0, Host.ErrorCount);
     }
 
+    // Found again while an eaten fish is not yet back: the shark hunts one of the fish that are there.
+    [Fact]
+    public void FoundAgainRightAfterAMealTheSharkHuntsAFishThatIsThere()
+    {
+        Harness.Start("aquarium");
+        Harness.Scan("aquarium");
+        GameObject eaten = Go("Tiddler3");
+        GameObject[] others = GameObject.FindGameObjectsWithTag("Tiddler").Where(f => f != eaten).ToArray();
+        TapOn("Tiddler3");
+        Assert.True(Eaten(eaten));
+        for (int i = 0; i < 20; i++) { Example.Lost("aquarium"); Example.Found("aquarium"); }
+        for (int i = 0; i < 500 && others.All(f => f.activeSelf); i++) Host.RunFrames(1);
+        Assert.Contains(others, f => !f.activeSelf);
+        Assert.Equal(0, Host.ErrorCount);
+    }
+
     [Fact]
     public void Job33_WaterTileHandsTileAndCameraToReflectionAndWaterEachRenderedFrame()
     {

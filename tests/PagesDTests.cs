@@ -97,6 +97,17 @@ public class PagesDTests
         Assert.Equal(0, Host.ErrorCount);
     }
 
+    [Fact]
+    public void YueqiGameEndedGivesTheARButtonsBack()
+    {
+        Harness.Start("yueqi");
+        Harness.Scan("yueqi");
+        Host.Tap(525, 900);
+        Host.Tap(525, 900);
+        Host.Tap(570, 70);
+        Assert.Equal("UIScene", Application.loadedLevelName);
+    }
+
     static GameCheck StartRace(string highScore = null)
     {
         string dir = Harness.Start("race");
@@ -167,6 +178,32 @@ public class PagesDTests
         Assert.True(car.localPosition.y < 0.01f);
         Assert.True(Harness.Saw("sound saiche: one-shot jump") && Harness.Saw("sound saiche: one-shot turn"));
         Assert.Equal(0, Host.ErrorCount);
+    }
+
+    // A swipe toward the side the car is on changes nothing and locks nothing.
+    [Fact]
+    public void Race_RightRightThenLeftAndAJumpStillMoveTheCar()
+    {
+        StartRace();
+        Host.RunSeconds(3.1f);
+        Transform car = G("saiche").transform;
+        Host.Swipe(100, 0); Host.RunSeconds(0.6f);
+        Host.Swipe(100, 0); Host.RunSeconds(0.6f);
+        Assert.Equal(0.2f, car.localPosition.x, 3);
+        Host.Swipe(-100, 0); Host.RunSeconds(0.6f);
+        Assert.Equal(0f, car.localPosition.x, 3);
+        Host.Swipe(0, 100); Host.RunSeconds(0.7f);
+        Assert.True(car.localPosition.y > 0.14f);
+    }
+
+    [Fact]
+    public void Race_GameEndedGivesTheARButtonsBack()
+    {
+        StartRace();
+        Host.RunSeconds(3.1f);
+        Host.Tap(525, 900);
+        Host.Tap(570, 70);
+        Assert.Equal("UIScene", Application.loadedLevelName);
     }
 
     [Fact]

@@ -172,6 +172,7 @@ public class UIManager : MonoBehaviour {
 		if (isGame) { 
 			if (GUI.Button (BtnPoint (450, 825, 150, 150, true), string.Empty, "normal")) {
                 ResetNormal();
+				GameObject.Find ("ARCamera").GetComponent<GUIManarge>().SetIsHide(false);
 			    Time.timeScale = 1.0f;
 			    lanqiu.ResetLanqiu (true, false);
 				isGame = false;

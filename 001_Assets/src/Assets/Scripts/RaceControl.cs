@@ -242,7 +242,7 @@ public class RaceControl : Race ,ControlInterface {
 						if (racingPos == RacingPos.Lift) {
 							racingTurn = RacingTurn.LiftToCenter;
 						}
-						moveLock = true;
+						moveLock = racingTurn != RacingTurn.Idle;
 					} else if ("lift".Equals (control)) {
                         this.GetComponent<AudioSource>().PlayOneShot(turn_clip);
                         if (racingPos == RacingPos.Center) {
@@ -251,7 +251,7 @@ public class RaceControl : Race ,ControlInterface {
 						if (racingPos == RacingPos.Right) {
 							racingTurn = RacingTurn.RightToCenter;
 						}
-						moveLock = true;
+						moveLock = racingTurn != RacingTurn.Idle;
 					}
 					touchDeltaX = 0;
 					touchDeltaY = 0;

@@ -435,6 +435,7 @@ public class GameCheck : Race
         animator.SetBool("isGame", false);
         guiManarge.isCanMoveTouch = true;
         SetTureAct(true);
+        GameObject.Find("ARCamera").GetComponent<GUIManarge>().SetIsHide(false);
     }
 
     public void IncreaseScore()

@@ -33,7 +33,8 @@ public class Shark : Fish,ControlInterface
     //fond
     public void ChangeImageFindEvent(){
         while(true){
-            tiddler = GameObject.FindGameObjectsWithTag("Tiddler")[Random.Range(0, 8)].GetComponent<Tiddler>(); 
+            GameObject[] tiddlers = GameObject.FindGameObjectsWithTag("Tiddler");
+            tiddler = tiddlers[Random.Range(0, tiddlers.Length)].GetComponent<Tiddler>(); 
 			if(tiddler.gameObject.activeSelf){
 				currentState = sharkState.attack;
 				break;

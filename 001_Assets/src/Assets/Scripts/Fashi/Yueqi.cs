@@ -308,5 +308,6 @@ public class Yueqi : MonoBehaviour,ControlInterface
         isPlay=false;
         isGame=false;
         yueqi_audio.Stop();
+        GameObject.Find("ARCamera").GetComponent<GUIManarge>().SetIsHide(false);
     }
 }
