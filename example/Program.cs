@@ -63,7 +63,7 @@ public static partial class Example
             case "speak": NativeApp.Shell.Speak(string.Join(" ", a.Skip(1))); Host.RunFrames(1); break;
             case "collide": Host.Collide(Named(a[1]), Named(a[2]), a[3]); Host.RunFrames(1); break;
             case "trigger": Host.Trigger(Named(a[1]), Named(a[2]), a[3]); Host.RunFrames(1); break;
-            case "send": Named(a[1]).SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null); Host.RunFrames(1); break;
+            case "send": NativeApp.Shell.UnitySendMessage(a[1], a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null); Host.RunFrames(1); break;
             case "show": Show(Named(a[1]).transform, Console.Out); break;
             case "run": Host.RunFrames(int.Parse(a[1])); break;
             case "wait": Host.RunSeconds(F(a[1])); break;
@@ -103,6 +103,6 @@ public static partial class Example
 
     static string Drawn(string kind)
     {
-        return string.Join(" | ", Host.Drawn.Where(d => d.StartsWith(kind)).Select(d => d.Substring(kind.Length)).Distinct());
+        return string.Join(" | ", Host.Drawn.Where(d => d.StartsWith(kind)).Select(d => d.Substring(kind.Length)));
     }
 }

@@ -146,6 +146,8 @@ public class PagesATests
         Host.RunSeconds(3.5f);
         Tap("long2");
         Assert.True(d.long1.activeSelf && !d.long2.activeSelf && Playing(d.long1, "daiji"));
+        Host.Tap(80, 1066);
+        Assert.False(d);
         Assert.Equal(0, Host.ErrorCount);
     }
 

@@ -12,7 +12,6 @@ public class PagesBTests
         Host.Tap(s.x, Screen.height - s.y);
     }
     static T Get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
-    static string Tex(GUITexture t) { return t.texture ? t.texture.name.Replace("basketball(ui)_", "") : null; }
     // The score digits that 03Game's UI draws between its score title and its clock.
     static string Score03()
     {
@@ -70,17 +69,22 @@ public class PagesBTests
     {
         Lanqiu ball = StartBasketballGame();
         Assert.True(ball.GameState());
-        Assert.Equal(new[] { "1", "0", "0" }, new[] { Tex(UIManager.life01_texture), Tex(UIManager.life02_texture), Tex(UIManager.score02_texture) });
+        Assert.Equal("24 11 1 0 25 0", Board());
         Host.Tap(320, 500);
         Assert.NotEqual(Vector3.zero, ball.GetComponent<Rigidbody>().velocity);
-        Assert.Equal("9", Tex(UIManager.life01_texture));
+        Assert.Equal("24 11 9 25 0", Board());
         Host.Trigger(ball.gameObject, GameObject.Find("check"), "Exit");
-        Assert.Equal("1", Tex(UIManager.score02_texture));
+        Assert.Equal("24 11 9 25 1", Board());
         Assert.True(Harness.Saw("particles lizi: play") && Harness.Saw("sound lanqiu: one-shot shuawang"));
         Assert.Equal(0, Host.ErrorCount);
     }
 
-    static string[] Over() { return new[] { Tex(UIManager.over01_texture), Tex(UIManager.over02_texture), Tex(UIManager.over03_texture) }; }
+    // The basketball score board on screen (ball x lives, score, game over and its digits), after a frame.
+    static string Board()
+    {
+        Host.RunFrames(1);
+        return string.Join(" ", Host.Drawn.Where(d => d.StartsWith("texture basketball(ui)_")).Select(d => d.Substring(23)));
+    }
 
     [Fact]
     public void BasketballGameOverShowsBothDigitsOfTenGoalsUntilStopped()
@@ -92,12 +96,12 @@ public class PagesBTests
             Host.Trigger(ball.gameObject, GameObject.Find("check"), "Exit");
             Host.RunSeconds(2.1f);
         }
-        Assert.Equal(new[] { "25", "1", "0" }, Over());
+        Assert.Equal("24 11 0 25 1 0 25 1 0", Board());
         Host.Tap(320, 500);
         Assert.True(ball.GetComponent<Rigidbody>().isKinematic);
         Host.Tap(525, 900);
         Assert.False(ball.GameState());
-        Assert.Equal(new string[3], Over());
+        Assert.Equal("", Board());
         Host.Tap(525, 900);
         Assert.True(ball.GameState());
         Assert.Equal(0, Host.ErrorCount);

@@ -183,6 +183,8 @@ public class PagesCTests
         Assert.True(Harness.Saw("sound Yongmei: stop"));
         Example.Found("yongmei");
         Assert.True(poem.activeInHierarchy);
+        Host.Tap(80, 1066);
+        Assert.False(poem);
         Assert.Equal(0, Host.ErrorCount);
     }
 

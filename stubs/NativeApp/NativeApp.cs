@@ -18,6 +18,9 @@ namespace NativeApp
         private static string activatedPages = string.Empty;
         private static string speechObject, speechMethod;
 
+        // The messages the shell sends to Unity by name: the dialog by tip ids, and the callbacks the program handed it.
+        private static readonly HashSet<string> messages = new HashSet<string> { "UnityshowBox" };
+
         public static string DatabaseFolder()
         {
             return Application.persistentDataPath;
@@ -25,6 +28,7 @@ namespace NativeApp
 
         public static void ShowBox(string title, string message, string objectName, string method)
         {
+            messages.Add(method ?? string.Empty);
             OpenDialogs.Add(new Dialog { Title = title, Message = message, ObjectName = objectName, Method = method });
             Host.Record("dialog: " + title + " | " + message + (string.IsNullOrEmpty(objectName) ? string.Empty : " [" + objectName + "." + method + "]"));
         }
@@ -90,6 +94,7 @@ namespace NativeApp
         {
             speechObject = objectName;
             speechMethod = callbackMethod;
+            messages.Add(callbackMethod);
             Host.Record("speech: listening for " + objectName + "." + callbackMethod);
         }
 
@@ -120,6 +125,18 @@ namespace NativeApp
             return true;
         }
 
+        // Host side: the shell's UnitySendMessage; it sends only the messages it knows by name, and says so for any other.
+        public static bool UnitySendMessage(string objectName, string method, string value)
+        {
+            if (!messages.Contains(method))
+            {
+                Host.Record("message " + method + ": not one the shell sends");
+                return false;
+            }
+            Send(objectName, method, value);
+            return true;
+        }
+
         // Host side: back to the state of a freshly started shell.
         public static void Reset()
         {
@@ -127,6 +144,8 @@ namespace NativeApp
             activated = false;
             activatedPages = string.Empty;
             speechObject = speechMethod = null;
+            messages.Clear();
+            messages.Add("UnityshowBox");
         }
 
         private static void Send(string objectName, string method, string value)

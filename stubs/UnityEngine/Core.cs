@@ -54,7 +54,6 @@ namespace UnityEngine
             if (!isAsset) Host.objects.Add(this);
         }
 
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy { get { return activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
@@ -111,10 +110,9 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
             {
                 if (!(c is MonoBehaviour) || !c) continue;
-                MethodInfo m = Host.FindMethod(c.GetType(), methodName);
-                if (m == null) continue;
+                if (Host.FindMethod(c.GetType(), methodName) == null) continue;
                 received = true;
-                m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
+                Host.Call(c, methodName, value);
             }
             if (!received && requireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
@@ -143,11 +141,16 @@ namespace UnityEngine
             return Host.objects.Where(g => g && g.tag == tag && g.activeInHierarchy).ToArray();
         }
 
+        // As Unity does: the whole tree is disabled (OnDisable) before anything in it is destroyed.
         internal override void DestroyNow()
         {
             if (destroyed) return;
-            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
             if (activeInHierarchy) Host.SetActiveTree(this, false, true);
+            DestroyTree();
+        }
+        void DestroyTree()
+        {
+            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
             foreach (Component c in components.ToArray()) { Host.Call(c, "OnDestroy"); c.destroyed = true; }
             if (transform.parent != null) transform.parent.children.Remove(transform);
             destroyed = true;
@@ -219,12 +222,9 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
         internal virtual Component Copy() { return (Component)MemberwiseClone(); }
         public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return gameObject.GetComponent(t); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
         public void BroadcastMessage(string methodName, object parameter = null) { gameObject.BroadcastMessage(methodName, parameter); }
         public override string ToString() { return gameObject.name + " (" + GetType().Name + ")"; }

@@ -50,7 +50,6 @@ namespace UnityEngine
             Host.Drawn.Add("button " + style.name);
             return Host.guiDown && Hit(position);
         }
-        public static bool Button(Rect position, string text) { return Button(position, text, skin.GetStyle("button")); }
         public static bool RepeatButton(Rect position, string text, GUIStyle style)
         {
             Host.Drawn.Add("button " + style.name);
@@ -58,7 +57,6 @@ namespace UnityEngine
         }
         public static void DrawTexture(Rect position, Texture image) { if (image) Host.Drawn.Add("texture " + image.name); }
         public static void Label(Rect position, string text, GUIStyle style) { Host.Drawn.Add("label " + text); }
-        public static void Label(Rect position, string text) { Label(position, text, skin.GetStyle("label")); }
     }
 
     public static class GUIUtility

@@ -198,6 +198,9 @@ namespace UnityEngine
                     foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) if (mb.enabled && mb.awoken) Call(mb, "OnWillRenderObject");
             }
             Camera.current = null;
+            // GUITextures are drawn too: each enabled one with a texture, on an active object.
+            foreach (GUITexture gt in live.SelectMany(g => g.GetComponents<GUITexture>()))
+                if (gt.enabled && gt.texture) Drawn.Add("texture " + gt.texture.name);
         }
 
         static void Resume(bool endOfFrame)
@@ -220,7 +223,7 @@ namespace UnityEngine
             {
                 held.Add(KeyCode.Mouse0); guiHeld = true;
                 if (i == 0) { down.Add(KeyCode.Mouse0); guiDown = true; }
-                touches = new[] { new Touch { position = mousePosition, phase = i == 0 ? TouchPhase.Began : TouchPhase.Stationary } };
+                touches = new[] { new Touch { phase = i == 0 ? TouchPhase.Began : TouchPhase.Stationary } };
                 Frame();
             }
             held.Remove(KeyCode.Mouse0); guiHeld = false;
@@ -228,7 +231,7 @@ namespace UnityEngine
         }
         public static void Swipe(float dx, float dy)
         {
-            touches = new[] { new Touch { position = new Vector2(ScreenWidth / 2f, ScreenHeight / 2f), deltaPosition = new Vector2(dx, dy), phase = TouchPhase.Moved } };
+            touches = new[] { new Touch { deltaPosition = new Vector2(dx, dy), phase = TouchPhase.Moved } };
             Frame();
             touches = new Touch[0];
         }
@@ -282,7 +285,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public Vector2 position, deltaPosition;
+        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 

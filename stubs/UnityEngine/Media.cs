@@ -44,11 +44,6 @@ namespace UnityEngine
         public float speed { get { return spd; } set { Rebase(); spd = value; } }
         public float length { get { return len; } set { Rebase(); if (value > 0f) len = value; } }
         public float normalizedTime { get { return T / len; } set { Sync(); t0 = value * len; start = Now; } }
-        public bool enabled
-        {
-            get { Sync(); return on; }
-            set { Rebase(); on = value; }
-        }
     }
 
     public class Animation : Behaviour, IEnumerable

@@ -102,7 +102,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; private set; }
-        public Transform transform { get { return gameObject.transform; } }
         public Collision(GameObject other) { gameObject = other; }
     }
 
