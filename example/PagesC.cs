@@ -72,8 +72,9 @@ public static partial class Example
         f.transform.localScale = Vector3.one * 0.2f;
         var face = f.AddComponent<FaceToSun>();
         face.transform001 = Obj("Bone001", f.transform).transform;
+        face.transform001.localRotation = Quaternion.Euler(0, 0, -90);   // the stem bone, turned as RotateToSun keeps it
         face.transform001_008 = Obj("Bone001_008", face.transform001).transform;
-        face.transform001_008.localRotation = Quaternion.Euler(90, 0, 0);   // the head (its -forward) looks up, at the sky
+        face.transform001_008.localRotation = Quaternion.Euler(0, 120, 0);   // the head (its -forward) looks up 60 degrees, to the page's top
         Obj("huapan", face.transform001_008, typeof(Renderer), typeof(ToCamera));
         dirt = Particles("dirt" + i, bed);
         dirt.transform.localPosition = f.transform.localPosition;

@@ -70,8 +70,8 @@ public static partial class Example
 
     // The race: Car/race/racing/saiche (RaceControl, GameCheck; it drives round from normalPos and back); the scenery
     // (changjing, its Animator) holds the track at 1/100 scale: road, obstacles (tag and name Obstacle) spawned by
-    // ObstaclesManager, trees (TreeManager) and a flower (FlowerToCamera). CountUI: the game's GUITextures.
-    // The prototype car (Test) runs beside it on a track upright in the world, as its world-space moves expect.
+    // ObstaclesManager, trees (TreeManager) and a flower (FlowerToCamera); the road's three pieces loop from world z -400
+    // back to 1039 (RoadManager). CountUI: the game's GUITextures. The prototype car (Test) runs on a track beside it.
     static GameObject Race()
     {
         GameObject root = Obj("Car", null);
@@ -89,9 +89,12 @@ public static partial class Example
         saiche.AddComponent<GameCheck>().animator = rc.changjing.GetComponent<Animator>();
 
         Transform track = PartD("track", rc.changjing, 0, 1, 0.01f).transform;
-        GameObject road = Obj("road", track, typeof(Renderer), typeof(BoxCollider), typeof(RoadManager));
-        road.GetComponent<BoxCollider>().enabled = false;
-        road.GetComponent<RoadManager>().moveSpeed = 100;
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject road = PartD("road", track, 0, 480 * i, 1, typeof(Renderer), typeof(BoxCollider), typeof(RoadManager));
+            road.GetComponent<BoxCollider>().enabled = false;
+            road.GetComponent<RoadManager>().moveSpeed = 100;
+        }
         Obj("obstacles", track, typeof(ObstaclesManager)).GetComponent<ObstaclesManager>().spawnTime = 2;
         for (int i = 0; i < 3; i++)
         {
@@ -108,7 +111,6 @@ public static partial class Example
         PartD("flower", track, -40, 50, 10, typeof(Renderer), typeof(FlowerToCamera));
 
         Transform testTrack = PartD("testTrack", race, 0.45f, 0, 1).transform;
-        testTrack.localRotation = Quaternion.Euler(90, 0, 0);
         var test = PartD("testcar", testTrack, 0, 0, 0.05f, typeof(Renderer), typeof(CharacterController), typeof(Test)).GetComponent<Test>();
         test.turnSpeed = 50; test.maxJumpSpeed = 60; test.gravity = 150;
 

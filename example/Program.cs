@@ -8,7 +8,7 @@ using UnityEngine;
 public static partial class Example
 {
     const string Actions = "tap X Y | tapon NAME | hold X Y FRAMES | swipe DX DY | key NAME | tilt X Y Z | orient NAME | net on|off"
-        + " | found PAGE | inview PAGE COLOUR|FILE.png | lost PAGE | press | speak WORDS | collide A B Enter|Stay|Exit"
+        + " | found PAGE | inview PAGE COLOUR|FILE.png | phone PAGE X Y Z | lost PAGE | press | speak WORDS | collide A B Enter|Stay|Exit"
         + " | trigger A B Enter|Stay|Exit | send NAME METHOD [ARG] | show NAME | run FRAMES | wait SECONDS | scene NAME";
 
     public static int Main(string[] args)
@@ -58,6 +58,7 @@ public static partial class Example
             case "net": Host.Reachability = a[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
             case "found": Found(a[1]); break;
             case "inview": InView(a[1], a[2]); break;
+            case "phone": MovePhone(a[1], new Vector3(F(a[2]), F(a[3]), F(a[4]))); break;
             case "lost": Lost(a[1]); break;
             case "press": NativeApp.Shell.PressDialogButton(); Host.RunFrames(1); break;
             case "speak": NativeApp.Shell.Speak(string.Join(" ", a.Skip(1))); Host.RunFrames(1); break;

@@ -16,7 +16,12 @@ public static partial class Example
         { "pterosaur", Pterosaur },
     };
     public static readonly Vector2 PageSize = new Vector2(210, 297);
-    static readonly Vector3 InViewPosition = new Vector3(0, 0, 200), PartlyInViewPosition = new Vector3(60, 0, 200);
+    // Where the phone is in a page's units (the page's scale is 100), looking straight down, when the page is partly or
+    // fully in view.
+    static readonly Vector3 PartView = new Vector3(-0.6f, 2, 0), FullView = new Vector3(0, 2, 0), BelowPartView = new Vector3(-0.6f, 0, 0);
+    // The pages found and not lost, and the colouring of each page that came fully into view.
+    static readonly List<string> tracked = new List<string>();
+    static readonly Dictionary<string, Texture2D> coloured = new Dictionary<string, Texture2D>();
 
     static void RegisterScenes()
     {
@@ -73,14 +78,15 @@ public static partial class Example
         GameObject gallery = ImageTarget("gallery");
         gallery.AddComponent<ShowImage>();
         gallery.AddComponent<ShowImageEvent>();
+        tracked.Clear();
+        coloured.Clear();
+        Phone(gallery.transform, PartView, BelowPartView);   // before any page is found, the phone looks at the table where they lie
     }
 
     static GameObject ImageTarget(string page)
     {
         var target = new GameObject("Target_" + page);
         target.transform.localScale = Vector3.one * 100;
-        target.transform.rotation = Quaternion.Euler(-90, 0, 0);
-        target.transform.position = PartlyInViewPosition;
         var trackable = target.AddComponent<Vuforia.ImageTargetBehaviour>();
         trackable.TrackableName = page;
         trackable.SetSize(PageSize);
@@ -102,10 +108,19 @@ public static partial class Example
         return go;
     }
 
-    // The tracker finds the page, at first only partly in view.
+    // The AR world as Vuforia keeps it (World Center Mode FIRST_TARGET): a page lies flat and unturned on the table, at the
+    // origin, or beside the pages already in view; the phone (the ARCamera) moves.
+    // The tracker finds the page: the phone moves to it, and it is at first only partly in view.
     public static void Found(string page)
     {
-        Target(page).GetComponent<Vuforia.TrackableBehaviour>().SetFound();
+        Transform target = Target(page).transform;
+        if (!tracked.Contains(page))
+        {
+            target.position = new Vector3(tracked.Select(p => Target(p).transform.position.x + 80).DefaultIfEmpty(0).Max(), 0, 0);
+            tracked.Add(page);
+        }
+        Phone(target, PartView, BelowPartView);
+        target.GetComponent<Vuforia.TrackableBehaviour>().SetFound();
         Host.RunFrames(1);
     }
 
@@ -113,16 +128,37 @@ public static partial class Example
     public static void Lost(string page)
     {
         Target(page).GetComponent<Vuforia.TrackableBehaviour>().SetLost();
+        tracked.Remove(page);
         Host.RunFrames(1);
     }
 
-    // The page moves fully into view: the camera frame now shows it, coloured as the child coloured it.
+    // The phone moves so that the page is fully in view: the camera frame now shows it, coloured as the child coloured it.
     public static void InView(string page, string colouring)
     {
-        GameObject target = Target(page);
-        target.transform.position = InViewPosition;
-        Host.CameraFrame = CameraFrame(target.transform, PageImage(colouring));
+        Transform target = Target(page).transform;
+        Phone(target, FullView, Vector3.zero);
+        coloured[page] = PageImage(colouring);
+        Host.CameraFrame = CameraFrame(target, coloured[page]);
         Host.RunSeconds(0.2f);
+    }
+
+    // The phone moves round a page in view, to a point in the page's units; the camera frame is computed again from there.
+    public static void MovePhone(string page, Vector3 at)
+    {
+        if (!tracked.Contains(page)) throw new ArgumentException("page " + page + " is not in view");
+        Transform target = Target(page).transform;
+        Phone(target, at, Vector3.zero);
+        Texture2D image;
+        if (coloured.TryGetValue(page, out image)) Host.CameraFrame = CameraFrame(target, image);
+        Host.RunFrames(1);
+    }
+
+    // The phone at a point in the page's units, looking at another, with the page's top up on screen.
+    static void Phone(Transform page, Vector3 at, Vector3 lookAt)
+    {
+        Transform phone = GameObject.Find("ARCamera").transform;
+        phone.position = page.localToWorldMatrix.MultiplyPoint3x4(at);
+        phone.rotation = Quaternion.LookRotation(page.localToWorldMatrix.MultiplyPoint3x4(lookAt) - phone.position, page.forward);
     }
 
     static Texture2D PageImage(string colouring)

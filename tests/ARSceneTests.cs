@@ -64,10 +64,11 @@ public class ARSceneTests
     {
         StartAR();
         MainManarge main = Main("spire");
+        Example.Found("spire");
         Assert.False(main.IsImageAllInScene());
-        Example.Target("spire").transform.position = new Vector3(0, 0, 200);
+        Example.Do("phone spire 0 2 0");
         Assert.True(main.IsImageAllInScene());
-        Example.Target("spire").transform.position = new Vector3(0, 0, 90);
+        Example.Do("phone spire 0 0.9 0");
         Assert.False(main.IsImageAllInScene());
     }
 

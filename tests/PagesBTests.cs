@@ -125,9 +125,9 @@ public class PagesBTests
         Host.Tap(320, 500);
         Host.Collide(ball.gameObject, GameObject.Find("Diban"), "Exit");
         Assert.True(Harness.Saw("sound lanqiu: one-shot tandi"));
-        Assert.InRange(ball.GetComponent<Rigidbody>().velocity.y, -0.01f, 0.01f);
+        Assert.InRange(ball.GetComponent<Rigidbody>().velocity.z, -0.01f, 0.01f);
         Host.Collide(ball.gameObject, GameObject.Find("Diban"), "Exit");
-        Assert.True(ball.GetComponent<Rigidbody>().velocity.y < 0);
+        Assert.True(ball.GetComponent<Rigidbody>().velocity.z < 0);
         Host.Collide(ball.gameObject, GameObject.Find("Cylinder"), "Exit");
         Assert.True(Harness.Saw("sound lanqiu: one-shot tanlankuang"));
         Assert.False(ball.GameState());

@@ -134,6 +134,23 @@ public class PagesCTests
         Assert.Equal(0, Host.ErrorCount);
     }
 
+    // The heads look up 60 degrees: from above the phone is higher (FaceToSun plays on), from low at a side lower (back).
+    [Fact]
+    public void SunflowersTurnTheirHeadsAsThePhoneMovesRoundThePage()
+    {
+        Harness.Start("sunflower");
+        Harness.Scan("sunflower");
+        Tap(); Host.RunSeconds(2.5f);
+        Animation flower = Go("flower1").GetComponent<Animation>();
+        Example.Do("phone sunflower 2 1 -0.5");
+        Host.RunSeconds(0.2f);
+        Assert.True(flower.IsPlaying("FaceToSun") && flower["FaceToSun"].speed == -1);
+        Example.Do("phone sunflower 0 2 0");
+        Host.RunSeconds(1);
+        Assert.Equal(1f, flower["FaceToSun"].speed);
+        Assert.Equal(0, Host.ErrorCount);
+    }
+
     // A second tap within 1.5 s is ignored; the page found again toggles them too.
     [Fact]
     public void SunflowersIgnoreAQuickSecondTapAndHideWhenFoundAgain()

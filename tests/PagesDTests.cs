@@ -196,6 +196,26 @@ public class PagesDTests
         Assert.True(car.localPosition.y > 0.14f);
     }
 
+    // In the page's world (scale 100) each road piece moves back past z -400, then goes back to 1039: the road loops.
+    [Fact]
+    public void Race_TheRoadKeepsLooping()
+    {
+        StartRace();
+        Transform[] road = Host.AllObjects.Where(g => g.name == "road").Select(g => g.transform).ToArray();
+        float[] last = road.Select(r => r.position.z).ToArray();
+        int loops = 0;
+        for (int i = 0; i < 1500; i++)
+        {
+            Host.RunFrames(1);
+            for (int k = 0; k < road.Length; k++)
+            {
+                if (road[k].position.z > last[k]) { Assert.Equal(1039f, road[k].position.z, 2); loops++; }
+                last[k] = road[k].position.z;
+            }
+        }
+        Assert.True(loops >= 5);
+    }
+
     [Fact]
     public void Race_GameEndedGivesTheARButtonsBack()
     {
