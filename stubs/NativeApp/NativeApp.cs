@@ -18,8 +18,9 @@ namespace NativeApp
         private static string activatedPages = string.Empty;
         private static string speechObject, speechMethod;
 
-        // The messages the shell sends to Unity by name: the dialog by tip ids, and the callbacks the program handed it.
-        private static readonly HashSet<string> messages = new HashSet<string> { "UnityshowBox" };
+        // The callbacks the program handed the shell (dialog buttons, speech results): besides UnityshowBox, the only
+        // messages it sends to Unity by name.
+        private static readonly HashSet<string> callbacks = new HashSet<string>();
 
         public static string DatabaseFolder()
         {
@@ -28,7 +29,7 @@ namespace NativeApp
 
         public static void ShowBox(string title, string message, string objectName, string method)
         {
-            messages.Add(method ?? string.Empty);
+            if (!string.IsNullOrEmpty(method)) callbacks.Add(method);
             OpenDialogs.Add(new Dialog { Title = title, Message = message, ObjectName = objectName, Method = method });
             Host.Record("dialog: " + title + " | " + message + (string.IsNullOrEmpty(objectName) ? string.Empty : " [" + objectName + "." + method + "]"));
         }
@@ -94,7 +95,7 @@ namespace NativeApp
         {
             speechObject = objectName;
             speechMethod = callbackMethod;
-            messages.Add(callbackMethod);
+            callbacks.Add(callbackMethod);
             Host.Record("speech: listening for " + objectName + "." + callbackMethod);
         }
 
@@ -128,7 +129,7 @@ namespace NativeApp
         // Host side: the shell's UnitySendMessage; it sends only the messages it knows by name, and says so for any other.
         public static bool UnitySendMessage(string objectName, string method, string value)
         {
-            if (!messages.Contains(method))
+            if (method != "UnityshowBox" && !callbacks.Contains(method))
             {
                 Host.Record("message " + method + ": not one the shell sends");
                 return false;
@@ -144,8 +145,7 @@ namespace NativeApp
             activated = false;
             activatedPages = string.Empty;
             speechObject = speechMethod = null;
-            messages.Clear();
-            messages.Add("UnityshowBox");
+            callbacks.Clear();
         }
 
         private static void Send(string objectName, string method, string value)
