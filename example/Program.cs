@@ -23,7 +23,7 @@ public static partial class Example
             if (line == "" || line.StartsWith("#")) continue;
             Console.WriteLine("> " + line);
             try { Do(line); }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is IOException)
             {
                 Console.WriteLine("  ? " + e.Message + " (actions: " + Actions + ")");
             }

@@ -197,10 +197,27 @@ public class ARSceneTests
         ModelManarge.PlayAllEffect(model, true, "daiji");
         Assert.True(sparkle.isPlaying && !sparkle.loop);
         Assert.Equal(0.5f, sparkle.startDelay, 3);
+        ModelManarge.PlayAllEffect(model, true, "daiji");
+        Assert.Equal(0.5f, sparkle.startDelay, 3);
         Assert.False(stars.isPlaying);
         model.name = "AppleCat";
         ModelManarge.PlayAllEffect(model, true, "daiji");
         Assert.True(stars.isPlaying);
+    }
+
+    // The start reports an action it can't do, here a page image that is not there, and goes on.
+    [Fact]
+    public void TheStartReportsAMissingPageImageAndGoesOn()
+    {
+        string actions = Path.Combine(Harness.Start(), "actions.txt");
+        File.WriteAllText(actions, "scene ARScene\ninview spire nosuch.png\nscene UIScene\n");
+        var output = new StringWriter();
+        TextWriter console = System.Console.Out;
+        System.Console.SetOut(output);
+        try { Assert.Equal(0, Example.Main(new[] { actions })); }
+        finally { System.Console.SetOut(console); }
+        Assert.Contains("  ? Could not find file", output.ToString());
+        Assert.Equal("UIScene", Application.loadedLevelName);
     }
 
     [Fact]

@@ -122,7 +122,9 @@ public class PagesATests
         Example.Do("net on");
         Host.TakeEvents();
         Host.Hold(330, 900, 3);
-        Host.RunSeconds(4.6f);
+        Host.RunSeconds(4.4f);
+        Assert.False(Harness.Saw("dialog: Error | 您当前网络不稳定"));
+        Host.RunSeconds(0.2f);
         Assert.True(Harness.Saw("speech: cancelled") && Harness.Saw("dialog: Error | 您当前网络不稳定"));
     }
 

@@ -71,6 +71,7 @@ public class PagesBTests
         Assert.True(ball.GameState());
         Assert.Equal("24 11 1 0 25 0", Board());
         Host.Tap(320, 500);
+        Host.RunFrames(1);
         Assert.NotEqual(Vector3.zero, ball.GetComponent<Rigidbody>().velocity);
         Assert.Equal("24 11 9 25 0", Board());
         Host.Trigger(ball.gameObject, GameObject.Find("check"), "Exit");
@@ -123,6 +124,7 @@ public class PagesBTests
         Harness.Scan("basketball");
         var ball = Get<Lanqiu>("lanqiu");
         Host.Tap(320, 500);
+        Host.RunFrames(1);
         Host.Collide(ball.gameObject, GameObject.Find("Diban"), "Exit");
         Assert.True(Harness.Saw("sound lanqiu: one-shot tandi"));
         Assert.InRange(ball.GetComponent<Rigidbody>().velocity.z, -0.01f, 0.01f);

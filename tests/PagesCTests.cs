@@ -27,7 +27,7 @@ public class PagesCTests
         Tap(); Host.RunSeconds(5);
         Assert.Equal("hudiedaiji", m.ChangeState);
         Assert.True(!m.yong.activeSelf && m.hudie.activeInHierarchy);
-        Assert.True(Vector3.Distance(m.TreeTopPoint.transform.position, m.yongdie.transform.position) < 0.01f);
+        Assert.True(Vector3.Distance(m.HudiePoint.transform.position, m.yongdie.transform.position) < 0.01f);
         foreach (string e in new[] { "Play pj1", "CrossFade qifei", "CrossFade feixing", "Play daiji" }) Assert.True(Harness.Saw("animation hudie: " + e));
         Assert.True(Harness.Saw("sound Butterfly: play pojian") && Harness.Saw("sound Butterfly: play hudiedaiji"));
         Tap(); Host.RunSeconds(1);
@@ -58,6 +58,8 @@ public class PagesCTests
         Example.Lost("butterfly");
         Assert.Equal("chan", m.ChangeState);
         Example.Found("butterfly");
+        Assert.Equal("yong", m.ChangeState);
+        Example.Target("butterfly").GetComponent<Vuforia.TrackableBehaviour>().OnTrackerUpdate(Vuforia.TrackableBehaviour.Status.EXTENDED_TRACKED);
         Assert.Equal("yong", m.ChangeState);
         Assert.Equal(0, Host.ErrorCount);
     }

@@ -69,7 +69,7 @@ public class PagesDTests
         Assert.All(GameObject.FindGameObjectsWithTag("Yueqi"), g => Assert.Equal(WrapMode.Loop, g.GetComponent<Animation>().wrapMode));
         Host.Tap(525, 900);
         Host.RunSeconds(3.1f);
-        Assert.True(Harness.Saw("sound Yueqi: play prompt"));
+        Assert.Single(Host.Events, "sound Yueqi: play prompt");
         Example.Do("tapon " + Asked());
         Assert.EndsWith("play win", Host.Events.Last());
         Assert.Equal(0, Host.ErrorCount);
@@ -154,6 +154,7 @@ public class PagesDTests
     public void Race_CountdownShowsThreeTwoOneWithTimeStoppedThenRuns()
     {
         GameCheck game = StartRace();
+        Assert.Equal(1.7f, G("obstacles").GetComponent<ObstaclesManager>().spawnTime, 3);
         var seen = Enumerable.Range(0, 16).Select(i => { Host.RunSeconds(0.2f); return Tex(game.game_texture) + Time.timeScale; }).Distinct();
         Assert.Equal(new[] { "30", "20", "10", "-1" }, seen);
         Assert.Equal(0, Host.ErrorCount);
@@ -260,6 +261,11 @@ public class PagesDTests
         Assert.Equal(0f, car.localPosition.y);
         Host.Swipe(-100, 0);
         Host.RunSeconds(1);
+        Assert.Equal(start.x, car.position.x, 3);
+        Host.Swipe(100, 0); Host.RunSeconds(1);
+        Host.Swipe(100, 0); Host.RunSeconds(1);
+        Host.Swipe(0, 100); Host.RunSeconds(1.3f);
+        Host.Swipe(-100, 0); Host.RunSeconds(1);
         Assert.Equal(start.x, car.position.x, 3);
         Assert.Equal(Vector3.zero, G("saiche").transform.localPosition);
         Assert.Equal(0, Host.ErrorCount);

@@ -41,6 +41,8 @@ public class StartScreenTests
     public void Job2_ChoosingFrenchSavesItAndChangesTipsHelpAndBalloon()
     {
         string dir = Harness.Start();
+        Example.Do("tapon ballon_red");
+        Host.RunSeconds(0.6f);
         TapOn("ballon_red");
         Host.Tap(564, 875);
         Host.RunSeconds(1);

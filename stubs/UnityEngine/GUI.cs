@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine: immediate-mode GUI. Buttons answer this frame's tap (Host.Tap) through GUI.matrix;
-// what is drawn is recorded in Host.Drawn, as nothing is rendered.
+// Stand-in for the Unity engine: immediate-mode GUI. OnGUI runs once for each event of a frame: Layout, then a tap's
+// MouseUp (Host.Tap) and Layout again, then Repaint. Buttons answer the tap through GUI.matrix; what a repaint draws is
+// recorded in Host.Drawn, as nothing is rendered.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -31,6 +32,13 @@ namespace UnityEngine
         }
     }
 
+    public enum EventType { MouseUp, Repaint, Layout }
+    public class Event
+    {
+        public static Event current = new Event();
+        public EventType type;
+    }
+
     public static class GUI
     {
         static readonly GUISkin defaultSkin = new GUISkin { name = "default" };
@@ -47,16 +55,17 @@ namespace UnityEngine
         }
         public static bool Button(Rect position, string text, GUIStyle style)
         {
-            Host.Drawn.Add("button " + style.name);
-            return Host.guiDown && Hit(position);
+            Draw("button " + style.name);
+            return Event.current.type == EventType.MouseUp && Host.guiDown && Hit(position);
         }
         public static bool RepeatButton(Rect position, string text, GUIStyle style)
         {
-            Host.Drawn.Add("button " + style.name);
-            return Host.guiHeld && Hit(position);
+            Draw("button " + style.name);
+            return Event.current.type == EventType.Repaint && Host.guiHeld && Hit(position);
         }
-        public static void DrawTexture(Rect position, Texture image) { if (image) Host.Drawn.Add("texture " + image.name); }
-        public static void Label(Rect position, string text, GUIStyle style) { Host.Drawn.Add("label " + text); }
+        public static void DrawTexture(Rect position, Texture image) { if (image) Draw("texture " + image.name); }
+        public static void Label(Rect position, string text, GUIStyle style) { Draw("label " + text); }
+        static void Draw(string what) { if (Event.current.type == EventType.Repaint) Host.Drawn.Add(what); }
     }
 
     public static class GUIUtility

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the player loop, scenes, input, screen, time, application, resources and logging.
+// Stand-in for the Unity engine: the player loop, scenes, input, screen, time, application, resources, local urls (WWW)
+// and logging.
 // Host is the host side: what Unity's editor, player and the phone would do around the scripts.
 using System;
 using System.Collections;
@@ -178,7 +179,14 @@ namespace UnityEngine
             Resume(false);
             CallAll("LateUpdate");
             Render();
-            foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.gameObject.activeInHierarchy) { GUI.BeginCall(); Call(mb, "OnGUI"); }
+            // OnGUI once for each event, as Unity calls it: Layout, a tap's MouseUp and Layout again, then Repaint.
+            EventType[] events = guiDown ? new[] { EventType.Layout, EventType.MouseUp, EventType.Layout, EventType.Repaint }
+                : new[] { EventType.Layout, EventType.Repaint };
+            foreach (EventType type in events)
+            {
+                Event.current.type = type;
+                foreach (MonoBehaviour mb in Live()) if (mb.enabled && mb.gameObject.activeInHierarchy) { GUI.BeginCall(); Call(mb, "OnGUI"); }
+            }
             Resume(true);
             foreach (Object o in pendingDestroy.ToArray()) o.DestroyNow();
             pendingDestroy.Clear();
@@ -321,6 +329,14 @@ namespace UnityEngine
         {
             if (Host.CameraFrame) File.WriteAllBytes(Path.Combine(persistentDataPath, filename), Host.CameraFrame.EncodeToPNG());
         }
+    }
+
+    // A local url (file://) read at once, as a script reads its StreamingAssets through WWW.
+    public class WWW
+    {
+        public WWW(string url) { text = File.ReadAllText(new Uri(url).LocalPath); }
+        public bool isDone { get { return true; } }
+        public string text { get; private set; }
     }
 
     // Assets under the Resources folders beside the assemblies, and prefabs that the host registered.

@@ -13,7 +13,11 @@ public static class DBInitialize {
         Maticsoft.DBUtility.DbHelperSqlite.connectionString = "Data Source=" + dbPath + ";Version=3;";
         if (isNew)
         {
-            Maticsoft.DBUtility.DbHelperSqlite.ExecuteSql(File.ReadAllText(Application.streamingAssetsPath + "/ALSARIX.sql"));
+            //安卓的StreamingAssets在apk包内（jar:file://），不能当文件读，用WWW读取
+            string sqlPath = Application.streamingAssetsPath + "/ALSARIX.sql";
+            WWW sql = new WWW(sqlPath.Contains("://") ? sqlPath : "file://" + sqlPath);
+            while (!sql.isDone) { }
+            Maticsoft.DBUtility.DbHelperSqlite.ExecuteSql(sql.text);
         }
     }
 

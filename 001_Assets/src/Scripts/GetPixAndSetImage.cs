@@ -274,7 +274,7 @@ public class GetPixAndSetImage : MonoBehaviour {
         try
         {
             ms = new MemoryStream();
-            Bitmap.Save(ms, Bitmap.RawFormat);
+            Bitmap.Save(ms, ImageFormat.Png);
             byte[] byteImage = new Byte[ms.Length];
             byteImage = ms.ToArray();
             return byteImage;

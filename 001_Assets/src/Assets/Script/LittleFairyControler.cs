@@ -110,7 +110,7 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 		
 
 		if(overTime >0){
-            overTime -= Time.deltaTime;
+            if(Event.current.type == EventType.Repaint) overTime -= Time.deltaTime; //OnGUI每帧调用多次，只在Repaint时计时
 			if(overTime <=0 && isSuccss ==false){
 				isSuccss = true;
 				InterfaceManager.CancelREC();

@@ -25,6 +25,7 @@ public class Lanqiu : MonoBehaviour,ControlInterface {
     private Rect gameStart;
     public float resetTime;
     private float resetCountdown;
+    private bool isTap;   //tap seen in Update, handled in the next FixedUpdate
 
 	public ParticleSystem particle;
 
@@ -63,7 +64,7 @@ public class Lanqiu : MonoBehaviour,ControlInterface {
 
     void FixedUpdate()
     {
-        if (isEnable && isToulan && Input.GetKeyDown(KeyCode.Mouse0))
+        if (isEnable && isToulan && isTap)
         {
             if (Input.mousePosition.y / Screen.height * 1136 > 130f)
             {
@@ -80,10 +81,12 @@ public class Lanqiu : MonoBehaviour,ControlInterface {
                 }
             }
         }
+        isTap = false;
         this.GetComponent<Rigidbody>().AddForce(-parent.up * gravity * gloabScale, ForceMode.Acceleration);
     }
 	
 	void Update () {
+		if (Input.GetKeyDown(KeyCode.Mouse0)) isTap = true;
 		gloabScale = parent.lossyScale.x / 100;
 		zeroPos = parent.position + parent.TransformDirection(new Vector3(0,1.92f,30) * gloabScale);
         if (!isEnable)

@@ -58,11 +58,11 @@ public class Test : MonoBehaviour {
 					if (touchDeltaY >= Mathf.Abs (touchDeltaX)) {
 						jumpSpeed = maxJumpSpeed;
 						moveLock = true;
-					} else if (touchDeltaX > 1) {
+					} else if (touchDeltaX > 1 && !racingPos.Equals(RacingPos.Right)) {
 						racingTurn = RacingTurn.RightTrun;
 						turnPos = racing.position;
 						turnPos.x += 19 * globalScale;
-					} else if (touchDeltaX < -1) {
+					} else if (touchDeltaX < -1 && !racingPos.Equals(RacingPos.Lift)) {
 						racingTurn = RacingTurn.LiftTurn;
 						turnPos = racing.position;
 						turnPos.x -= 19 * globalScale;

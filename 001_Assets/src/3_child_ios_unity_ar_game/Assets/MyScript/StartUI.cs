@@ -352,7 +352,7 @@ public class StartUI : MonoBehaviour {
 	 * 主界面UI
 	 */
 	private void MainUI(){
-		startTime-=Time.deltaTime;
+		if(Event.current.type == EventType.Repaint) startTime-=Time.deltaTime;
 		//点击按钮检测
 		if(Input.GetKey(KeyCode.Mouse0) && startTime <=0){
 			Ray ray= Camera.main.ScreenPointToRay(Input.mousePosition);

@@ -271,7 +271,7 @@ public class GameCheck : Race
         {
             guiManarge.isCanMoveTouch = false;
             GameTitle();
-            LevelUp();
+            if (Event.current.type == EventType.Repaint) LevelUp();
             //UI上游戏退出的按钮
             if (GUI.Button(BtnPoint(450, 825, 150, 150), string.Empty, "normal"))
             {
@@ -343,7 +343,7 @@ public class GameCheck : Race
                 }
             }
         }
-        IncreaseScore();
+        if (Event.current.type == EventType.Repaint) IncreaseScore();   //OnGUI每帧调用多次，只在Repaint时计分
     }
 
 

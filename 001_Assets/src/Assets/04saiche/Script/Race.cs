@@ -23,7 +23,7 @@ public abstract class Race:MonoBehaviour
             level++;
             LevelUpEvent();
         }
-        if (level==0)
+        if (level==0 && gameTime<=Time.deltaTime)   //0级只在开始时触发一次
         {
             LevelUpEvent();
         }

@@ -111,6 +111,7 @@ public class ButterflyManager : MonoBehaviour,ControlInterface {
 
     public IEnumerator ChangAnimation()//转换状态
     {
+        misPlaying = true;
         switch (ChangeState) {
             case "chan" : 
                 ChangeState = "yong";                     //破裹出蚕蛹
@@ -192,7 +193,7 @@ public class ButterflyManager : MonoBehaviour,ControlInterface {
         hudie.GetComponent<Animation>().wrapMode = WrapMode.Loop;
         hudie.GetComponent<Animation>().Play("daiji");
         yongdie.transform.localEulerAngles = Vector3.zero;
-        yongdie.transform.position = TreeTopPoint.transform.position;
+        yongdie.transform.position = HudiePoint.transform.position;
         source.clip = hudiedaiji;
         source.Play();
         isEnable = true;

@@ -144,7 +144,7 @@ public class Yueqi : MonoBehaviour,ControlInterface
         {
             instruments = string.Empty;
 
-            if (intervalTime >= 0.5f && intervalTime <= 1.2f)
+            if (intervalTime >= 0.5f && intervalTime <= 1.2f && !yueqi_audio.isPlaying)
             {
                 yueqi_audio.clip = prompt_clip;
                 yueqi_audio.Play();

@@ -407,7 +407,7 @@ public class ModelManarge
                                 {
                                     p.loop = false;
                                 }
-                                p.startDelay += (float)info.DelayTime;
+                                p.startDelay = (float)info.DelayTime;
                                 p.Play();
                                 Debug.Log("播放" + i);
                             }
@@ -438,7 +438,7 @@ public class ModelManarge
                                     {
                                         p.loop = false;
                                     }
-                                    p.startDelay += (float)info.DelayTime;
+                                    p.startDelay = (float)info.DelayTime;
                                     p.Play();
                                     Debug.Log("播放" + p.name);
                                 }
