@@ -56,7 +56,7 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style)
         {
             Draw("button " + style.name);
-            return Event.current.type == EventType.MouseUp && Host.guiDown && Hit(position);
+            return Event.current.type == EventType.MouseUp && Hit(position);
         }
         public static bool RepeatButton(Rect position, string text, GUIStyle style)
         {
