@@ -22,7 +22,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job8_AColouredFreePageIsCutOutAndItsModelsLoadPaintedWithSound()
+    public void AColouredFreePageIsCutOutAndItsModelsLoadPaintedWithSound()
     {
         StartAR();
         Example.Found("spire");
@@ -44,7 +44,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job8_TheCutTextureKeepsThePagesLayout()
+    public void TheCutTextureKeepsThePagesLayout()
     {
         StartAR();
         var page = new Texture2D(2, 2);
@@ -60,7 +60,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job8_ThePageMustBeFullyInView()
+    public void ThePageMustBeFullyInView()
     {
         StartAR();
         MainManarge main = Main("spire");
@@ -73,7 +73,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job9_AnUncolouredPageAsksForColourThenItsButtonScansAgain()
+    public void AnUncolouredPageAsksForColourThenItsButtonScansAgain()
     {
         StartAR();
         Harness.Scan("spire", "grey");
@@ -100,7 +100,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job10_ALockedPageEndsAtTheActivationDialog()
+    public void ALockedPageEndsAtTheActivationDialog()
     {
         StartAR();
         Harness.Scan("applecat");
@@ -111,7 +111,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job10_AnActivatedPageLoads()
+    public void AnActivatedPageLoads()
     {
         StartAR("applecat");
         Harness.Scan("applecat");
@@ -119,7 +119,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job11_ColourModeSizeResetPhotoAndBack()
+    public void ColourModeSizeResetPhotoAndBack()
     {
         StartAR();
         Harness.Scan("spire");
@@ -150,7 +150,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job11_MaxINScreenNumLimitsThePagesShownAtOnce()
+    public void MaxINScreenNumLimitsThePagesShownAtOnce()
     {
         StartAR();
         Harness.Scan("spire");
@@ -164,7 +164,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job12_TheGalleryPagesThroughTenImagesAndHidesTheARButtons()
+    public void TheGalleryPagesThroughTenImagesAndHidesTheARButtons()
     {
         StartAR();
         Example.Found("gallery");
@@ -181,7 +181,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job13_SpecialEffectsFollowTheirRows()
+    public void SpecialEffectsFollowTheirRows()
     {
         Harness.Start();
         GameObject model = Example.Obj("spire", null);
@@ -221,7 +221,7 @@ public class ARSceneTests
     }
 
     [Fact]
-    public void Job14_ImageHelpersCopyScaleAndConvert()
+    public void ImageHelpersCopyScaleAndConvert()
     {
         string dir = Harness.Start();
         var tex = new Texture2D(4, 4);

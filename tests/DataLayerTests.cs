@@ -22,7 +22,7 @@ public class DataLayerTests : IDisposable
     }
 
     [Fact]
-    public void Job34_LanguageRows()
+    public void LanguageRows()
     {
         var dal = new ALSARIX.DAL.Language();
         Assert.Equal(35, dal.GetRecordCount(""));
@@ -47,7 +47,7 @@ public class DataLayerTests : IDisposable
     }
 
     [Fact]
-    public void Job35_ColorCodeRows()
+    public void ColorCodeRows()
     {
         var dal = new ALSARIX.DAL.ColorCode();
         Assert.Equal(1, dal.GetMaxId());
@@ -75,7 +75,7 @@ public class DataLayerTests : IDisposable
     }
 
     [Fact]
-    public void Job36_ModelAnimationRows()
+    public void ModelAnimationRows()
     {
         var dal = new ALSARIX.DAL.ModelAnimation();
         int id = dal.Add(new ALSARIX.Model.ModelAnimation { ModelName = "spire", AnimationName = "daiji", ChangAnimationName = "Dance", AudioIsLoop = 1 });

@@ -11,7 +11,7 @@ public class StartScreenTests
     static void TapOn(string name) { Example.Do("tapon " + name); Host.RunSeconds(1); }
 
     [Fact]
-    public void Job1_StartUpBuildsTheDatabaseAndShowsChangingTipsInTheSavedLanguage()
+    public void StartUpBuildsTheDatabaseAndShowsChangingTipsInTheSavedLanguage()
     {
         string dir = Harness.Start();
         Assert.IsType<InterfaceManager>(IOSManager.m_InterfaceManager);
@@ -27,7 +27,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job1_TheSavedLanguageIsReadAtStart()
+    public void TheSavedLanguageIsReadAtStart()
     {
         string dir = Harness.Start();
         File.WriteAllText(Path.Combine(dir, "language.txt"), "7\n");
@@ -38,7 +38,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job2_ChoosingFrenchSavesItAndChangesTipsHelpAndBalloon()
+    public void ChoosingFrenchSavesItAndChangesTipsHelpAndBalloon()
     {
         string dir = Harness.Start();
         Example.Do("tapon ballon_red");
@@ -54,7 +54,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job3_HelpPagesSwipeBetweenOneAndFiveThenBackToTheMenu()
+    public void HelpPagesSwipeBetweenOneAndFiveThenBackToTheMenu()
     {
         Harness.Start();
         TapOn("ballon_green");
@@ -74,7 +74,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job4_ActivationCommunityAndExit()
+    public void ActivationCommunityAndExit()
     {
         Harness.Start();
         TapOn("ballon_purple");
@@ -93,7 +93,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job4_TheActivationPageIsNotOfferedOnceActivated()
+    public void TheActivationPageIsNotOfferedOnceActivated()
     {
         Harness.Start("spire");
         Host.RunFrames(2);
@@ -104,7 +104,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job5_StartAndPreviewLoadTheirScenes()
+    public void StartAndPreviewLoadTheirScenes()
     {
         Harness.Start();
         TapOn("start");
@@ -114,7 +114,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job6_DialogByTipIds()
+    public void DialogByTipIds()
     {
         Harness.Start();
         var manager = GameObject.Find("UI").GetComponent<UnityLanguageManager>();
@@ -128,7 +128,7 @@ public class StartScreenTests
     }
 
     [Fact]
-    public void Job7_PreviewCyclesModelsBothWaysTurnsThemAndGoesBack()
+    public void PreviewCyclesModelsBothWaysTurnsThemAndGoesBack()
     {
         Harness.Start();
         Host.LoadScene("Preview");

@@ -2,9 +2,9 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15, 16, 23, 30, 31: apple cat, spirit, little fairy, fire dragon, pterosaur.
+// Apple cat, spirit, little fairy, fire dragon, pterosaur.
 [Collection("engine")]
-public class PagesATests
+public class CharacterPageTests
 {
     static T Ctl<T>(string model) where T : Component { return GameObject.Find(model).GetComponent<T>(); }
     static void Tap(string name, float wait = 0) { Host.TakeEvents(); Example.Do("tapon " + name); Host.RunSeconds(wait); }
@@ -12,7 +12,7 @@ public class PagesATests
     static void Refind(string page) { Example.Do("lost " + page); Host.TakeEvents(); Example.Do("found " + page); }
 
     [Fact]
-    public void Job15_RedAppleMakesTheCatSayTasty()
+    public void RedAppleMakesTheCatSayTasty()
     {
         Harness.Start("applecat");
         Harness.Scan("applecat", "red");
@@ -44,7 +44,7 @@ public class PagesATests
     }
 
     [Fact]
-    public void Job16_SpiritDancesOnTapOrFoundAndBack()
+    public void SpiritDancesOnTapOrFoundAndBack()
     {
         Harness.Start();
         Harness.Scan("spire");
@@ -77,7 +77,7 @@ public class PagesATests
     }
 
     [Fact]
-    public void Job23_FairyDancesAndChangesClothes()
+    public void FairyDancesAndChangesClothes()
     {
         var f = Fairy();
         Assert.True(f.ChangeObjs[1].activeSelf && !f.ChangeObjs[0].activeSelf);
@@ -131,7 +131,7 @@ public class PagesATests
     [Theory]
     [InlineData("red", "penhuo", "Huoyan", "long_penhuo")]
     [InlineData("blue", "penbing", "bingdong", "long_penbing")]
-    public void Job30_DragonTakesOffFliesAndBreathesFireOrIce(string colour, string mouth, string blast, string sound)
+    public void DragonTakesOffFliesAndBreathesFireOrIce(string colour, string mouth, string blast, string sound)
     {
         Harness.Start("firedragon");
         Harness.Scan("firedragon", colour);
@@ -154,7 +154,7 @@ public class PagesATests
     }
 
     [Fact]
-    public void Job31_PterosaurFliesAwayThenTheEggHatches()
+    public void PterosaurFliesAwayThenTheEggHatches()
     {
         Harness.Start("pterosaur");
         Harness.Scan("pterosaur");

@@ -5,7 +5,7 @@ using Xunit;
 
 // Magician, instruments, race and the racing prototype: scanned with activation, then tapped and swiped as a child would.
 [Collection("engine")]
-public class PagesDTests
+public class MagicMusicAndRacePageTests
 {
     static GameObject G(string name) { return Host.AllObjects.First(g => g.name == name); }
     static string[] Active(string tag) { return GameObject.FindGameObjectsWithTag(tag).Select(g => g.name).ToArray(); }
@@ -22,7 +22,7 @@ public class PagesDTests
     static void Spell(string jar) { Example.Do("tapon " + jar); Land(jar); }
 
     [Fact]
-    public void Job27_ATapOnAJarCastsASpellThatTurnsItIntoAFruitWhoseNameIsSpoken()
+    public void ATapOnAJarCastsASpellThatTurnsItIntoAFruitWhoseNameIsSpoken()
     {
         Harness.Start("magician");
         Harness.Scan("magician");
@@ -58,7 +58,7 @@ public class PagesDTests
     static string Asked() { return Host.Events.Select(e => e.Replace("sound Yueqi: play ", "")).Last(n => YueqiNum.NameToNumber(n) >= 0); }
 
     [Fact]
-    public void Job28_ATapPlaysThatInstrument_EnsemblePlaysAll_TheGameAsksBySound()
+    public void ATapPlaysThatInstrument_EnsemblePlaysAll_TheGameAsksBySound()
     {
         Harness.Start("yueqi");
         Harness.Scan("yueqi");
@@ -121,7 +121,7 @@ public class PagesDTests
     static string HighScoreFile() { return File.ReadAllText(Path.Combine(Host.PersistentDataPath, "HightScore.txt")).Trim(); }
 
     [Fact]
-    public void Job29_TheCarDrivesRound_TheGameCountsDownScoresAndEndsOnAnObstacleKeepingTheHighScore()
+    public void TheCarDrivesRound_TheGameCountsDownScoresAndEndsOnAnObstacleKeepingTheHighScore()
     {
         Harness.Start("race");
         Harness.Scan("race");
@@ -245,7 +245,7 @@ public class PagesDTests
     }
 
     [Fact]
-    public void Job32_SwipesMoveThePrototypeCarALaneOrMakeItJump()
+    public void SwipesMoveThePrototypeCarALaneOrMakeItJump()
     {
         Harness.Start("race");
         Harness.Scan("race");

@@ -4,7 +4,7 @@ using Xunit;
 
 // Butterfly, airport, sunflowers, plum poem, aquarium and its water tile.
 [Collection("engine")]
-public class PagesCTests
+public class NatureAndAirportPageTests
 {
     static GameObject Go(string name) { return GameObject.Find(name); }
     static void TapOn(string name)
@@ -16,7 +16,7 @@ public class PagesCTests
     static int Count(string line) { return Host.Events.Count(e => e == line); }
 
     [Fact]
-    public void Job21_ButterflyTapsGoFromSilkwormToCocoonToButterflyAndBack()
+    public void ButterflyTapsGoFromSilkwormToCocoonToButterflyAndBack()
     {
         Harness.Start("butterfly");
         Harness.Scan("butterfly");
@@ -65,7 +65,7 @@ public class PagesCTests
     }
 
     [Fact]
-    public void Job22_TapOnThePlaneTakesItOffAndAgainLandsIt()
+    public void TapOnThePlaneTakesItOffAndAgainLandsIt()
     {
         Harness.Start();
         Harness.Scan("Plane");
@@ -116,7 +116,7 @@ public class PagesCTests
     }
 
     [Fact]
-    public void Job24_TapMakesThreeSunflowersComeUpInTurnFacingTheCameraAndAgainHidesThem()
+    public void TapMakesThreeSunflowersComeUpInTurnFacingTheCameraAndAgainHidesThem()
     {
         Harness.Start("sunflower");
         Harness.Scan("sunflower");
@@ -169,7 +169,7 @@ public class PagesCTests
     }
 
     [Fact]
-    public void Job25_TapShowsThePoemAndTheBlossomWithSoundAndAgainResets()
+    public void TapShowsThePoemAndTheBlossomWithSoundAndAgainResets()
     {
         Harness.Start("yongmei");
         Harness.Scan("yongmei");
@@ -215,7 +215,7 @@ public class PagesCTests
     }
 
     [Fact]
-    public void Job26_FishSwimTheSharkEatsATappedFishGrowsAndTheFishRespawns()
+    public void FishSwimTheSharkEatsATappedFishGrowsAndTheFishRespawns()
     {
         Harness.Start("aquarium");
         Harness.Scan("aquarium");
@@ -276,7 +276,7 @@ public class PagesCTests
     }
 
     [Fact]
-    public void Job33_WaterTileHandsTileAndCameraToReflectionAndWaterEachRenderedFrame()
+    public void WaterTileHandsTileAndCameraToReflectionAndWaterEachRenderedFrame()
     {
         Harness.Start("aquarium");
         Harness.Scan("aquarium");

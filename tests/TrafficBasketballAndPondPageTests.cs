@@ -4,7 +4,7 @@ using Xunit;
 
 // Traffic lights, basketball, lotus pond and its 03Game.
 [Collection("engine")]
-public class PagesBTests
+public class TrafficBasketballAndPondPageTests
 {
     static void TapOn(GameObject go)
     {
