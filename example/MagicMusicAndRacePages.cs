@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static partial class Example
 {
-    static GameObject PartD(string name, Transform parent, float x, float z, float scale, params System.Type[] components)
+    static GameObject PlacedObj(string name, Transform parent, float x, float z, float scale, params System.Type[] components)
     {
         GameObject go = Obj(name, parent, components);
         go.transform.localPosition = new Vector3(x, 0, z);
@@ -29,17 +29,17 @@ public static partial class Example
         c.shifa1_clip = Clip("shifa1"); c.shifa2_clip = Clip("shifa2"); c.jizhong_clip = Clip("jizhong");
         c.banana_clip = Clip("banana"); c.apple_clip = Clip("apple"); c.orange_clip = Clip("orange");
         c.watermelon_clip = Clip("watermelon"); c.grapes_clip = Clip("grapes"); c.strawberry_clip = Clip("strawberry");
-        GameObject spell = PartD("feixing", fashi.transform, 0, 0.5f, 0.2f, typeof(AudioSource), typeof(BoxCollider));
+        GameObject spell = PlacedObj("feixing", fashi.transform, 0, 0.5f, 0.2f, typeof(AudioSource), typeof(BoxCollider));
         spell.GetComponent<BoxCollider>().isTrigger = true;
         var f = spell.AddComponent<Feixing>();
         f.jizhong = Particles("jizhong", r);
         f.shifa2_clip = c.shifa2_clip;
         c.feixing = spell.transform;
         foreach (string n in new[] { "banana", "apple", "orange", "watermelon", "grapes", "strawberry" })
-            PartD(n, r, 0, 0, 0.08f, typeof(Renderer)).tag = "Fruit";
+            PlacedObj(n, r, 0, 0, 0.08f, typeof(Renderer)).tag = "Fruit";
         for (int i = 0; i < 5; i++)
         {
-            GameObject jar = PartD("guanzi" + (i + 1), r, -0.24f + 0.12f * i, i % 2 == 0 ? 0.15f : 0.3f, 0.08f);
+            GameObject jar = PlacedObj("guanzi" + (i + 1), r, -0.24f + 0.12f * i, i % 2 == 0 ? 0.15f : 0.3f, 0.08f);
             jar.tag = "Guanzi";
             Model("jar", jar.transform, "magician_tex").layer = 8;
         }
@@ -82,36 +82,36 @@ public static partial class Example
         saiche.AddComponent<CharacterController>();
         var rc = saiche.AddComponent<RaceControl>();
         rc.normalPos = Obj("normalPos", race).transform;
-        rc.gamePos = PartD("gamePos", race, 0, 0.2f, 1).transform;
+        rc.gamePos = PlacedObj("gamePos", race, 0, 0.2f, 1).transform;
         rc.changjing = Obj("changjing", race, typeof(Animator)).transform;
         rc.engine_clip = Clip("engine"); rc.run_clip = Clip("run"); rc.idle_clip = Clip("idle"); rc.idle_clip.length = 5;
         rc.turn_clip = Clip("turn"); rc.jump_clip = Clip("jump");
         saiche.AddComponent<GameCheck>().animator = rc.changjing.GetComponent<Animator>();
 
-        Transform track = PartD("track", rc.changjing, 0, 1, 0.01f).transform;
+        Transform track = PlacedObj("track", rc.changjing, 0, 1, 0.01f).transform;
         for (int i = 0; i < 3; i++)
         {
-            GameObject road = PartD("road", track, 0, 480 * i, 1, typeof(Renderer), typeof(BoxCollider), typeof(RoadManager));
+            GameObject road = PlacedObj("road", track, 0, 480 * i, 1, typeof(Renderer), typeof(BoxCollider), typeof(RoadManager));
             road.GetComponent<BoxCollider>().enabled = false;
             road.GetComponent<RoadManager>().moveSpeed = 100;
         }
         Obj("obstacles", track, typeof(ObstaclesManager)).GetComponent<ObstaclesManager>().spawnTime = 2;
         for (int i = 0; i < 3; i++)
         {
-            GameObject o = PartD("Obstacle", track, 0, 0, 10, typeof(Renderer), typeof(BoxCollider), typeof(Obstacle));
+            GameObject o = PlacedObj("Obstacle", track, 0, 0, 10, typeof(Renderer), typeof(BoxCollider), typeof(Obstacle));
             o.tag = "Obstacle";
             o.GetComponent<Obstacle>().moveSpeed = 100;
         }
-        Transform trees = PartD("Trees", track, 40, 300, 1).transform;
+        Transform trees = PlacedObj("Trees", track, 40, 300, 1).transform;
         foreach (float z in new[] { 0f, 150f })
         {
-            var t = PartD("tree", track, 40, z, 10, typeof(Renderer), typeof(TreeManager)).GetComponent<TreeManager>();
+            var t = PlacedObj("tree", track, 40, z, 10, typeof(Renderer), typeof(TreeManager)).GetComponent<TreeManager>();
             t.Trees = trees; t.moveSpeed = 100;
         }
-        PartD("flower", track, -40, 50, 10, typeof(Renderer), typeof(FlowerToCamera));
+        PlacedObj("flower", track, -40, 50, 10, typeof(Renderer), typeof(FlowerToCamera));
 
-        Transform testTrack = PartD("testTrack", race, 0.45f, 0, 1).transform;
-        var test = PartD("testcar", testTrack, 0, 0, 0.05f, typeof(Renderer), typeof(CharacterController), typeof(Test)).GetComponent<Test>();
+        Transform testTrack = PlacedObj("testTrack", race, 0.45f, 0, 1).transform;
+        var test = PlacedObj("testcar", testTrack, 0, 0, 0.05f, typeof(Renderer), typeof(CharacterController), typeof(Test)).GetComponent<Test>();
         test.turnSpeed = 50; test.maxJumpSpeed = 60; test.gravity = 150;
 
         Transform ui = Obj("CountUI", root.transform).transform;

@@ -18,11 +18,11 @@ public class IOSManager
     /// </summary>
     /// <param name="title"></param>
     /// <param name="message"></param>
-    /// <param name="cube"></param>
+    /// <param name="objectName"></param>
     /// <param name="function"></param>
-    public static void ShowBox(string title, string message, string cube, string function)
+    public static void ShowBox(string title, string message, string objectName, string function)
     {
-        m_InterfaceManager.ShowBox(title,message,cube,function);
+        m_InterfaceManager.ShowBox(title,message,objectName,function);
     }
     /// <summary>
     /// 获取数据库地址
@@ -68,9 +68,9 @@ public abstract class UnityToAndroidandIOSManager
     /// </summary>
     /// <param name="title"></param>
     /// <param name="message"></param>
-    /// <param name="cube"></param>
+    /// <param name="objectName"></param>
     /// <param name="function"></param>
-    public abstract void ShowBox(string title, string message, string cube, string function);
+    public abstract void ShowBox(string title, string message, string objectName, string function);
 
     /// <summary>
     /// 获取数据库地址

@@ -5,9 +5,9 @@ using NativeApp;
 /// </summary>
 public class InterfaceManager : UnityToAndroidandIOSManager
 {
-    public override void ShowBox(string title, string message, string cube, string function)
+    public override void ShowBox(string title, string message, string objectName, string function)
     {
-        Shell.ShowBox(title, message, cube, function);
+        Shell.ShowBox(title, message, objectName, function);
     }
 
     public override string GetDBPath()

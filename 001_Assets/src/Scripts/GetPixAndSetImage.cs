@@ -33,8 +33,8 @@ public class GetPixAndSetImage : MonoBehaviour {
             {
                 for (int x = 0; x < wight; x++)
                 {
-                    float xv = (float)x / (float)(wight);
-                    float yv = (float)y / (float)(Height);
+                    float xv = (float)x / wight;
+                    float yv = (float)y / Height;
 
                     retColors[y * wight + x] = getPointColor(m_colors, m_wight, m_height, xv, yv);
                 }
@@ -46,8 +46,8 @@ public class GetPixAndSetImage : MonoBehaviour {
             {
                 for (int x = 0; x < wight; x++)
                 {
-                    float xv = (float)x / (float)(wight);
-                    float yv = (float)y / (float)(Height);
+                    float xv = (float)x / wight;
+                    float yv = (float)y / Height;
 
                     retColors[y * wight + x] = getShrinkPointColor(m_colors, m_wight, m_height, xv, yv);
                 }

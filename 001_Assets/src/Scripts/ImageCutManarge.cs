@@ -230,7 +230,7 @@ public class ImageCutManarge : MonoBehaviour {
                 trueNum++;
             }
         }
-        if (( (float)trueNum / (float)allNum) > 0.1)
+        if (( (float)trueNum / allNum) > 0.1)
         {
             return true;
         }
@@ -338,14 +338,14 @@ public class ImageCutManarge : MonoBehaviour {
         float m_wight = m_point1.x - m_point.x;
         float m_height = m_point1.z - m_point.z;
 
-        float a = m_wight / wight;
-        float b = m_height / height;
+        float stepX = m_wight / wight;
+        float stepZ = m_height / height;
 
         for (int i = 0; i < height; i++)
         {
             for (int j = 0; j < wight; j++)
             {
-                Vector3 p = new Vector3(j * a, 0, i * b);
+                Vector3 p = new Vector3(j * stepX, 0, i * stepZ);
                 Vector3 p2 = m_point + p;
                 Vector3 p3 = this.gameObject.transform.localToWorldMatrix.MultiplyPoint3x4(p2);
                 m_NowColors[x] = getPointColor(p3);

@@ -200,15 +200,15 @@ public class StartUI : MonoBehaviour {
 		isActive = IOSManager.getActivationDetection();
 		
 		//适配较大屏幕尺寸所做的背景图片比例自适应
-		float b = 1.775f / (Screen.height / (float)Screen.width);
-		background.localScale = new Vector3(background.localScale.x*b, background.localScale.y, background.localScale.z);
-		sunshine.localScale = new Vector3(sunshine.localScale.x*b, sunshine.localScale.y, sunshine.localScale.z);
+		float scaleX = 1.775f / (Screen.height / (float)Screen.width);
+		background.localScale = new Vector3(background.localScale.x*scaleX, background.localScale.y, background.localScale.z);
+		sunshine.localScale = new Vector3(sunshine.localScale.x*scaleX, sunshine.localScale.y, sunshine.localScale.z);
 		
 		//UI按钮根据借口比例变化
-		UIButtonScale(activity_btn,b);
-		UIButtonScale(community_btn, b);
-		UIButtonScale(language_btn, b);
-		UIButtonScale(help_btn, b);
+		UIButtonScale(activity_btn,scaleX);
+		UIButtonScale(community_btn, scaleX);
+		UIButtonScale(language_btn, scaleX);
+		UIButtonScale(help_btn, scaleX);
 	}
 	
 	//Ui按钮X轴根据左部大小比例缩放适应屏幕尺寸
@@ -227,11 +227,11 @@ public class StartUI : MonoBehaviour {
 		return new Rect(left*m_fScaleWidth, down*m_fScaleHeight, width*m_fScaleWidth, hight*m_fScaleHeight);
 	}
 	
-	public static Rect BtnPoint(float x, float y, Texture text){
-		int width = (int)text.width;
-		int height = (int)text.height;
+	public static Rect BtnPoint(float x, float y, Texture texture){
+		int width = texture.width;
+		int height = texture.height;
 		
-		return new Rect (x-width/2, y-height/2, (float)width, (float)height);
+		return new Rect (x-width/2, y-height/2, width, height);
 	}
 	
 	

@@ -14,7 +14,7 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 	public GameObject Emptyobj;
 	
 	private bool isdance;
-	private int isChange;	
+	private int clothIndex;	
 	public GUISkin skin;
 	
 	public AudioSource Gongzhusouds ;
@@ -114,8 +114,7 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 			if(overTime <=0 && isSuccss ==false){
 				isSuccss = true;
 				InterfaceManager.CancelREC();
-				AudioSource audio =  GameObject.Find("ARCamera").GetComponent<AudioSource>();
-				audio.Play();
+				GameObject.Find("ARCamera").GetComponent<AudioSource>().Play();
 				IOSManager.ShowBox("Error", "您当前网络不稳定，请重试", string.Empty, string.Empty);
 			}
 		}
@@ -253,7 +252,7 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 	}
 	
 	private void ChangeCloth(){
-		if(isChange == 0){
+		if(clothIndex == 0){
 			ChangeObjs[0].SetActive(false);
 			ChangeObjs[1].SetActive(true);
 			ChangeObjs[2].SetActive(false);
@@ -263,9 +262,9 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 			ChangeObjs[6].SetActive(false);
 			ChangeObjs[7].SetActive(false);
 			ChangeObjs[8].SetActive(true);
-			isChange = 1;
+			clothIndex = 1;
 		}
-		else if(isChange == 1){
+		else if(clothIndex == 1){
 			ChangeObjs[0].SetActive(true);
 			ChangeObjs[1].SetActive(false);
 			ChangeObjs[2].SetActive(false);
@@ -275,7 +274,7 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 			ChangeObjs[6].SetActive(false);
 			ChangeObjs[7].SetActive(false);
 			ChangeObjs[8].SetActive(true);
-			isChange = 2;
+			clothIndex = 2;
 		}else{
 			ChangeObjs[0].SetActive(false);
 			ChangeObjs[1].SetActive(false);
@@ -286,7 +285,7 @@ public class LittleFairyControler : MonoBehaviour,HandelVoiceInterface,ControlIn
 			ChangeObjs[6].SetActive(false);
 			ChangeObjs[7].SetActive(true);
 			ChangeObjs[8].SetActive(false);
-			isChange = 0;
+			clothIndex = 0;
 		}
 	}
 }

@@ -194,12 +194,12 @@ public class UIManager : MonoBehaviour {
     }
 
 	public Rect BtnPoint(float x,float y,int btnwight, int btnheight, bool isRotation = true){
-		float width = (x + btnwight/2) * m_fScaleWidth;
-		float height = (y + btnheight/2) * m_fScaleHeight;
+		float pivot_x = (x + btnwight/2) * m_fScaleWidth;
+		float pivot_y = (y + btnheight/2) * m_fScaleHeight;
 		GUI.matrix = m_matrix;
         if (isRotation)
         {
-            GUIUtility.RotateAroundPivot(m_angle, new Vector2(width, height));
+            GUIUtility.RotateAroundPivot(m_angle, new Vector2(pivot_x, pivot_y));
         }
 		
 		button_rect.x = x;

@@ -19,8 +19,6 @@ public class AppleCatControler : ModelClick, ControlInterface
 
     private string corlorCode;
 
-    private static System.Collections.Generic.Dictionary<string, int> ao;
-
 	void Start ()
     {
 
@@ -50,9 +48,7 @@ public class AppleCatControler : ModelClick, ControlInterface
         Debug.Log("StarColorRecognition+++++++3");
         if (m_main)
         {
-        Texture2D tem = m_main.TargetImage();
-
-        Color[] colors = tem.GetPixels(378 / ImageCutManarge.scale, 224 / ImageCutManarge.scale,
+        Color[] colors = m_main.TargetImage().GetPixels(378 / ImageCutManarge.scale, 224 / ImageCutManarge.scale,
             64 / ImageCutManarge.scale, 33 / ImageCutManarge.scale);
         int size = colors.Length;
         float r = 0, g = 0, b = 0;

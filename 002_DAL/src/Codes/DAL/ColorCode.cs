@@ -23,43 +23,43 @@ namespace ALSARIX.DAL
         public bool Add(ALSARIX.Model.ColorCode model)
         {
             StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            StringBuilder builder3 = new StringBuilder();
-            builder2.Append("ID,");
-            builder3.Append(model.ID + ",");
-            if (true && (model.ColorCoded != null))
+            StringBuilder columns = new StringBuilder();
+            StringBuilder values = new StringBuilder();
+            columns.Append("ID,");
+            values.Append(model.ID + ",");
+            if (model.ColorCoded != null)
             {
-                builder2.Append("ColorCoded,");
-                builder3.Append("'" + model.ColorCoded.Replace("'", "''") + "',");
+                columns.Append("ColorCoded,");
+                values.Append("'" + model.ColorCoded.Replace("'", "''") + "',");
             }
-            if (true && (model.ColorName != null))
+            if (model.ColorName != null)
             {
-                builder2.Append("ColorName,");
-                builder3.Append("'" + model.ColorName.Replace("'", "''") + "',");
+                columns.Append("ColorName,");
+                values.Append("'" + model.ColorName.Replace("'", "''") + "',");
             }
             if (model.R.HasValue)
             {
-                builder2.Append("R,");
-                builder3.Append(model.R + ",");
+                columns.Append("R,");
+                values.Append(model.R + ",");
             }
             if (model.G.HasValue)
             {
-                builder2.Append("G,");
-                builder3.Append(model.G + ",");
+                columns.Append("G,");
+                values.Append(model.G + ",");
             }
             if (model.B.HasValue)
             {
-                builder2.Append("B,");
-                builder3.Append(model.B + ",");
+                columns.Append("B,");
+                values.Append(model.B + ",");
             }
             builder.Append("insert into ColorCode(");
-            builder.Append(builder2.ToString().Remove(builder2.Length - 1));
+            builder.Append(columns.ToString().Remove(columns.Length - 1));
             builder.Append(")");
             builder.Append(" values (");
-            builder.Append(builder3.ToString().Remove(builder3.Length - 1));
+            builder.Append(values.ToString().Remove(values.Length - 1));
             builder.Append(")");
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -110,11 +110,11 @@ namespace ALSARIX.DAL
             {
                 builder.Append("B= null ,");
             }
-            int length = builder.ToString().LastIndexOf(",");
-            builder.Remove(length, 1);
+            int lastComma = builder.ToString().LastIndexOf(",");
+            builder.Remove(lastComma, 1);
             builder.Append(" where ID=" + model.ID + " ");
-            int num2 = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num2 > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -126,8 +126,8 @@ namespace ALSARIX.DAL
             StringBuilder builder = new StringBuilder();
             builder.Append("delete from ColorCode ");
             builder.Append(" where ID=" + ID + " ");
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -139,8 +139,8 @@ namespace ALSARIX.DAL
             StringBuilder builder = new StringBuilder();
             builder.Append("delete from ColorCode ");
             builder.Append(" where ID in (" + IDlist + ")  ");
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -154,7 +154,6 @@ namespace ALSARIX.DAL
             builder.Append(" ID,ColorCoded,ColorName,R,G,B ");
             builder.Append(" from ColorCode ");
             builder.Append(" where ID=" + ID + " ");
-            ALSARIX.Model.ColorCode code = new ALSARIX.Model.ColorCode();
             DataSet set = DbHelperSqlite.Query(builder.ToString());
             if (set.Tables[0].Rows.Count > 0)
             {
@@ -182,15 +181,15 @@ namespace ALSARIX.DAL
                 }
                 if ((row["R"] != null) && (row["R"].ToString() != ""))
                 {
-                    code.R = new int?(int.Parse(row["R"].ToString()));
+                    code.R = int.Parse(row["R"].ToString());
                 }
                 if ((row["G"] != null) && (row["G"].ToString() != ""))
                 {
-                    code.G = new int?(int.Parse(row["G"].ToString()));
+                    code.G = int.Parse(row["G"].ToString());
                 }
                 if ((row["B"] != null) && (row["B"].ToString() != ""))
                 {
-                    code.B = new int?(int.Parse(row["B"].ToString()));
+                    code.B = int.Parse(row["B"].ToString());
                 }
             }
             return code;

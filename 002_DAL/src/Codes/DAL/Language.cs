@@ -10,81 +10,81 @@ namespace ALSARIX.DAL
         public bool Add(ALSARIX.Model.Language model)
         {
             StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            StringBuilder builder3 = new StringBuilder();
+            StringBuilder columns = new StringBuilder();
+            StringBuilder values = new StringBuilder();
             if (model.ID.HasValue)
             {
-                builder2.Append("ID,");
-                builder3.Append(model.ID + ",");
+                columns.Append("ID,");
+                values.Append(model.ID + ",");
             }
             if (model.Tips != null)
             {
-                builder2.Append("Tips,");
-                builder3.Append("'" + model.Tips.Replace("'", "''") + "',");
+                columns.Append("Tips,");
+                values.Append("'" + model.Tips.Replace("'", "''") + "',");
             }
             if (model.Chinese != null)
             {
-                builder2.Append("Chinese,");
-                builder3.Append("'" + model.Chinese.Replace("'", "''") + "',");
+                columns.Append("Chinese,");
+                values.Append("'" + model.Chinese.Replace("'", "''") + "',");
             }
             if (model.English != null)
             {
-                builder2.Append("English,");
-                builder3.Append("'" + model.English.Replace("'", "''") + "',");
+                columns.Append("English,");
+                values.Append("'" + model.English.Replace("'", "''") + "',");
             }
             if (model.TChinese != null)
             {
-                builder2.Append("TChinese,");
-                builder3.Append("'" + model.TChinese.Replace("'", "''") + "',");
+                columns.Append("TChinese,");
+                values.Append("'" + model.TChinese.Replace("'", "''") + "',");
             }
             if (model.Korean != null)
             {
-                builder2.Append("Korean,");
-                builder3.Append("'" + model.Korean.Replace("'", "''") + "',");
+                columns.Append("Korean,");
+                values.Append("'" + model.Korean.Replace("'", "''") + "',");
             }
             if (model.Spanish != null)
             {
-                builder2.Append("Spanish,");
-                builder3.Append("'" + model.Spanish.Replace("'", "''") + "',");
+                columns.Append("Spanish,");
+                values.Append("'" + model.Spanish.Replace("'", "''") + "',");
             }
             if (model.Portuguese != null)
             {
-                builder2.Append("Portuguese,");
-                builder3.Append("'" + model.Portuguese.Replace("'", "''") + "',");
+                columns.Append("Portuguese,");
+                values.Append("'" + model.Portuguese.Replace("'", "''") + "',");
             }
             if (model.Japanese != null)
             {
-                builder2.Append("Japanese,");
-                builder3.Append("'" + model.Japanese.Replace("'", "''") + "',");
+                columns.Append("Japanese,");
+                values.Append("'" + model.Japanese.Replace("'", "''") + "',");
             }
             if (model.German != null)
             {
-                builder2.Append("German,");
-                builder3.Append("'" + model.German.Replace("'", "''") + "',");
+                columns.Append("German,");
+                values.Append("'" + model.German.Replace("'", "''") + "',");
             }
             if (model.Arabic != null)
             {
-                builder2.Append("Arabic,");
-                builder3.Append("'" + model.Arabic.Replace("'", "''") + "',");
+                columns.Append("Arabic,");
+                values.Append("'" + model.Arabic.Replace("'", "''") + "',");
             }
             if (model.Preparation1 != null)
             {
-                builder2.Append("Preparation1,");
-                builder3.Append("'" + model.Preparation1.Replace("'", "''") + "',");
+                columns.Append("Preparation1,");
+                values.Append("'" + model.Preparation1.Replace("'", "''") + "',");
             }
             if (model.Preparation2 != null)
             {
-                builder2.Append("Preparation2,");
-                builder3.Append("'" + model.Preparation2.Replace("'", "''") + "',");
+                columns.Append("Preparation2,");
+                values.Append("'" + model.Preparation2.Replace("'", "''") + "',");
             }
             builder.Append("insert into Language(");
-            builder.Append(builder2.ToString().Remove(builder2.Length - 1));
+            builder.Append(columns.ToString().Remove(columns.Length - 1));
             builder.Append(")");
             builder.Append(" values (");
-            builder.Append(builder3.ToString().Remove(builder3.Length - 1));
+            builder.Append(values.ToString().Remove(values.Length - 1));
             builder.Append(")");
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -199,11 +199,11 @@ namespace ALSARIX.DAL
             {
                 builder.Append("Preparation2= null ,");
             }
-            int length = builder.ToString().LastIndexOf(",");
-            builder.Remove(length, 1);
+            int lastComma = builder.ToString().LastIndexOf(",");
+            builder.Remove(lastComma, 1);
             builder.Append(" where ID=" + model.ID + " ");
-            int num2 = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num2 > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -214,8 +214,8 @@ namespace ALSARIX.DAL
         {
             StringBuilder builder = new StringBuilder();
             builder.Append("delete from Language ");
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -230,7 +230,6 @@ namespace ALSARIX.DAL
             builder.Append(" from Language ");
             builder.Append(" where ");
             builder.Append(strWhere);
-            ALSARIX.Model.Language language = new ALSARIX.Model.Language();
             DataSet set = DbHelperSqlite.Query(builder.ToString());
             if (set.Tables[0].Rows.Count > 0)
             {
@@ -246,7 +245,7 @@ namespace ALSARIX.DAL
             {
                 if ((row["ID"] != null) && (row["ID"].ToString() != ""))
                 {
-                    language.ID = new int?(int.Parse(row["ID"].ToString()));
+                    language.ID = int.Parse(row["ID"].ToString());
                 }
                 if (row["Tips"] != null)
                 {

@@ -23,43 +23,43 @@ namespace ALSARIX.DAL
         public int Add(ALSARIX.Model.ModelAnimation model)
         {
             StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            StringBuilder builder3 = new StringBuilder();
-            if (true && (model.ModelName != null))
+            StringBuilder columns = new StringBuilder();
+            StringBuilder values = new StringBuilder();
+            if (model.ModelName != null)
             {
-                builder2.Append("ModelName,");
-                builder3.Append("'" + model.ModelName.Replace("'", "''") + "',");
+                columns.Append("ModelName,");
+                values.Append("'" + model.ModelName.Replace("'", "''") + "',");
             }
-            if (true && (model.AnimationName != null))
+            if (model.AnimationName != null)
             {
-                builder2.Append("AnimationName,");
-                builder3.Append("'" + model.AnimationName.Replace("'", "''") + "',");
+                columns.Append("AnimationName,");
+                values.Append("'" + model.AnimationName.Replace("'", "''") + "',");
             }
-            if (true && (model.ChangAnimationName != null))
+            if (model.ChangAnimationName != null)
             {
-                builder2.Append("ChangAnimationName,");
-                builder3.Append("'" + model.ChangAnimationName.Replace("'", "''") + "',");
+                columns.Append("ChangAnimationName,");
+                values.Append("'" + model.ChangAnimationName.Replace("'", "''") + "',");
             }
             if (model.IsChangeAudio.HasValue)
             {
-                builder2.Append("IsChangeAudio,");
-                builder3.Append(model.IsChangeAudio + ",");
+                columns.Append("IsChangeAudio,");
+                values.Append(model.IsChangeAudio + ",");
             }
-            if (true && (model.ChangAudioName != null))
+            if (model.ChangAudioName != null)
             {
-                builder2.Append("ChangAudioName,");
-                builder3.Append("'" + model.ChangAudioName.Replace("'", "''") + "',");
+                columns.Append("ChangAudioName,");
+                values.Append("'" + model.ChangAudioName.Replace("'", "''") + "',");
             }
             if (model.AudioIsLoop.HasValue)
             {
-                builder2.Append("AudioIsLoop,");
-                builder3.Append(model.AudioIsLoop + ",");
+                columns.Append("AudioIsLoop,");
+                values.Append(model.AudioIsLoop + ",");
             }
             builder.Append("insert into ModelAnimation(");
-            builder.Append(builder2.ToString().Remove(builder2.Length - 1));
+            builder.Append(columns.ToString().Remove(columns.Length - 1));
             builder.Append(")");
             builder.Append(" values (");
-            builder.Append(builder3.ToString().Remove(builder3.Length - 1));
+            builder.Append(values.ToString().Remove(values.Length - 1));
             builder.Append(")");
             builder.Append(";select LAST_INSERT_ROWID()");
             object single = DbHelperSqlite.GetSingle(builder.ToString());
@@ -122,11 +122,11 @@ namespace ALSARIX.DAL
             {
                 builder.Append("AudioIsLoop= null ,");
             }
-            int length = builder.ToString().LastIndexOf(",");
-            builder.Remove(length, 1);
+            int lastComma = builder.ToString().LastIndexOf(",");
+            builder.Remove(lastComma, 1);
             builder.Append(" where ID=" + model.ID);
-            int num2 = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num2 > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -138,8 +138,8 @@ namespace ALSARIX.DAL
             StringBuilder builder = new StringBuilder();
             builder.Append("delete from ModelAnimation ");
             builder.Append(" where ID=" + ID);
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -151,8 +151,8 @@ namespace ALSARIX.DAL
             StringBuilder builder = new StringBuilder();
             builder.Append("delete from ModelAnimation ");
             builder.Append(" where ID in (" + IDlist + ")  ");
-            int num = DbHelperSqlite.ExecuteSql(builder.ToString());
-            if (num > 0)
+            int rows = DbHelperSqlite.ExecuteSql(builder.ToString());
+            if (rows > 0)
             {
                 return true;
             }
@@ -166,7 +166,6 @@ namespace ALSARIX.DAL
             builder.Append(" ID,ModelName,AnimationName,ChangAnimationName,IsChangeAudio,ChangAudioName,AudioIsLoop ");
             builder.Append(" from ModelAnimation ");
             builder.Append(" where ID=" + ID);
-            ALSARIX.Model.ModelAnimation animation = new ALSARIX.Model.ModelAnimation();
             DataSet set = DbHelperSqlite.Query(builder.ToString());
             if (set.Tables[0].Rows.Count > 0)
             {
@@ -198,7 +197,7 @@ namespace ALSARIX.DAL
                 }
                 if ((row["IsChangeAudio"] != null) && (row["IsChangeAudio"].ToString() != ""))
                 {
-                    animation.IsChangeAudio = new int?(int.Parse(row["IsChangeAudio"].ToString()));
+                    animation.IsChangeAudio = int.Parse(row["IsChangeAudio"].ToString());
                 }
                 if (row["ChangAudioName"] != null)
                 {
@@ -206,7 +205,7 @@ namespace ALSARIX.DAL
                 }
                 if ((row["AudioIsLoop"] != null) && (row["AudioIsLoop"].ToString() != ""))
                 {
-                    animation.AudioIsLoop = new int?(int.Parse(row["AudioIsLoop"].ToString()));
+                    animation.AudioIsLoop = int.Parse(row["AudioIsLoop"].ToString());
                 }
             }
             return animation;

@@ -62,13 +62,13 @@ public class Button : MonoBehaviour
 	}
 	public Rect BtnPoint(float x,float y,int btnwight,int btnheight,bool isRotation=true)
 	{
-		float angle_x=(x+btnwight/2)*m_fScaleWidth;
-		float angle_y=(y+btnheight/2)*m_fScaleHeight;
+		float pivot_x=(x+btnwight/2)*m_fScaleWidth;
+		float pivot_y=(y+btnheight/2)*m_fScaleHeight;
 
 		GUI.matrix=m_matrix;
 
 		if(isRotation)
-		GUIUtility.RotateAroundPivot(m_angle, new Vector2(angle_x,angle_y));
+		GUIUtility.RotateAroundPivot(m_angle, new Vector2(pivot_x,pivot_y));
 
 		button_rect.x=x;
 		button_rect.y=y;

@@ -33,7 +33,6 @@ public class ButterflyManager : MonoBehaviour,ControlInterface {
     private Vector3 v3; //当朝树顶移动的向量
     private GUIManarge guiManger;
     private bool isVideo = false;
-    private static Dictionary<string, int> aw;
     // Use this for initialization
 	void Start () {
         misPlaying = false;

@@ -31,16 +31,16 @@ public class Feixing : MonoBehaviour
 		feixing.gameObject.SetActive(false);
 	}
 	
-	public string NextSpanw(int objFlag)
+	public string NextSpanw(int fruitIndex)
 	{
 		
-		if (!fruit[objFlag%6].activeSelf)
+		if (!fruit[fruitIndex%6].activeSelf)
 		{	
-			nextFruit=fruit[objFlag%6];
+			nextFruit=fruit[fruitIndex%6];
 		}
 		else
 		{
-			NextSpanw(objFlag+1);
+			NextSpanw(fruitIndex+1);
 		}
 		return nextFruit.name;
 	}

@@ -185,18 +185,18 @@ public class Yueqi : MonoBehaviour,ControlInterface
     /// <summary>
     /// 响应点击事件
     /// </summary>
-    private void ResponseTouch(Transform obj)
+    private void ResponseTouch(Transform instrument)
     {
-        PlayAnimation(obj,WrapMode.Once);
-        SwitchAudio(obj.name);
+        PlayAnimation(instrument,WrapMode.Once);
+        SwitchAudio(instrument.name);
     }
 
 
-    private void PlayAnimation(Transform obj,WrapMode mode)
+    private void PlayAnimation(Transform instrument,WrapMode mode)
     {
-        Animation ani=obj.GetComponent<Animation>();
+        Animation ani=instrument.GetComponent<Animation>();
         ani.wrapMode=mode;
-        if ("trumpet".Equals(obj.name))
+        if ("trumpet".Equals(instrument.name))
         {
             ani["Take 001"].speed=1.2f;
         }

@@ -74,9 +74,9 @@ public class GameCheck : Race
         hightScore04_texture = GameObject.Find("CountUI/hightScore04").GetComponent<GUITexture>();
         hightScore05_texture = GameObject.Find("CountUI/hightScore05").GetComponent<GUITexture>();
         gametitle = GameObject.Find("CountUI/gameTitle").GetComponent<GUITexture>();
-        gametitle.pixelInset = GetRect(0, 0, 640, 1136);
+        gametitle.pixelInset = GetRect(0, 0, m_fScreenWidth, m_fScreenHeight);
         tryAgain = GameObject.Find("CountUI/tryAgain").GetComponent<GUITexture>();
-        tryAgain.pixelInset = GetRect(0, 0, 640, 1136);
+        tryAgain.pixelInset = GetRect(0, 0, m_fScreenWidth, m_fScreenHeight);
         score01_texture.pixelInset = GetRect(210, 950, 114, 43);
         score02_texture.pixelInset = GetRect(340, 950, 40, 50);
         score03_texture.pixelInset = GetRect(380, 950, 40, 50);

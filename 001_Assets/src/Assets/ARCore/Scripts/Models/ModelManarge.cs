@@ -376,14 +376,14 @@ public class ModelManarge
         string modelName = obj.name;
         Debug.Log("模型"+ modelName+"动作"+ objAnimateName);
         ALSARIX.BLL.SpecialEffects bll = new ALSARIX.BLL.SpecialEffects();
-        List<ALSARIX.Model.SpecialEffects> model = bll.GetModelList("ModelName='" + EscapeSql(modelName) + "' and AnimationName='" + EscapeSql(objAnimateName) + "'");       //获取特效信息
+        List<ALSARIX.Model.SpecialEffects> effects = bll.GetModelList("ModelName='" + EscapeSql(modelName) + "' and AnimationName='" + EscapeSql(objAnimateName) + "'");       //获取特效信息
         Component[] childs = obj.GetComponentsInChildren<ParticleSystem>();
 
         if (isPlaying)
         {
-            if (model.Count >= 1)
+            if (effects.Count >= 1)
             {
-                foreach (ALSARIX.Model.SpecialEffects info in model)
+                foreach (ALSARIX.Model.SpecialEffects info in effects)
                 {
                     if (info.EffectName == "All")
                     {
@@ -414,7 +414,7 @@ public class ModelManarge
                         }
                     }
                 }
-                foreach (ALSARIX.Model.SpecialEffects info in model)
+                foreach (ALSARIX.Model.SpecialEffects info in effects)
                 {
                     if (info.EffectName != "All")
                     {

@@ -39,24 +39,24 @@ public class Hetang : Button,ControlInterface
 	
 	public void Activition()
 	{
-        Animation water_Animator = GetComponent<Animation>();
+        Animation water_Animation = GetComponent<Animation>();
         AudioSource water_audio = GetComponent<AudioSource>();
-        if(water_Animator.isPlaying)
+        if(water_Animation.isPlaying)
         {
             if (!rain.gameObject.activeSelf)
             {
                 rain.gameObject.SetActive(true);
                 water_audio.Play();
             }
-            else if (!water_Animator.IsPlaying("jump"))
+            else if (!water_Animation.IsPlaying("jump"))
             {
-                water_Animator.CrossFade("jump");
+                water_Animation.CrossFade("jump");
                 water_audio.PlayOneShot(frog_clip);
             }
         }
         else
         {
-            water_Animator.CrossFade("daiji");
+            water_Animation.CrossFade("daiji");
             rain.gameObject.SetActive(false);
             water_audio.Stop();
         }

@@ -96,7 +96,7 @@ public class UI : MonoBehaviour
         return_rect=new Rect(-100, 955,150,150);
 
 
-        tryAgain.pixelInset=GetRect(0,0,640,1136);
+        tryAgain.pixelInset=GetRect(0,0,m_fScreenWidth,m_fScreenHeight);
 
        tryAgain.enabled=false;
 
@@ -216,11 +216,11 @@ public class UI : MonoBehaviour
     //OnGUI按钮重新定位
     public Rect BtnPoint(Rect rect, bool isRotation = true)
     {
-        float angle_x = (rect.xMax + rect.width / 2f) * m_fScaleWidth;
-        float angle_y = (rect.yMin + rect.height / 2f) * m_fScaleHeight;
+        float pivot_x = (rect.xMax + rect.width / 2f) * m_fScaleWidth;
+        float pivot_y = (rect.yMin + rect.height / 2f) * m_fScaleHeight;
         GUI.matrix = m_matrix;
         if (isRotation)
-        GUIUtility.RotateAroundPivot(90, new Vector2(angle_x, angle_y));     //旋转UI的角度
+        GUIUtility.RotateAroundPivot(90, new Vector2(pivot_x, pivot_y));     //旋转UI的角度
 
         button_rect.x = rect.xMax;
         button_rect.y = rect.yMin;
@@ -233,7 +233,6 @@ public class UI : MonoBehaviour
     private static Texture2D SelectTextut(int index)
     {
         string subPath = "UIImage/basketball(ui)/basketball(ui)" + "_" + index;
-        Texture2D texture=Resources.Load<Texture2D>(subPath);
-        return texture;
+        return Resources.Load<Texture2D>(subPath);
     }
 }
